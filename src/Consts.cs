@@ -17,6 +17,23 @@ namespace AddinExpress.AddIns
 			/// </summary>
 			public const int MinTaskPaneWidth = 350;
 			public const int MaxTaskPaneWidth = 460;
+			/// <summary>
+			/// The folder the add-in is installed in (the help file lies there).
+			/// </summary>
+			public static string ProductDirectory
+			{
+				get { return System.IO.Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location); }
+			}
+			/// <summary>
+			/// The suffix put after the version in support mails, by the activated flag.
+			/// </summary>
+			public static readonly System.Collections.Generic.Dictionary<bool, string> RegSuffixes =
+				new System.Collections.Generic.Dictionary<bool, string> { { false, " unregistered" }, { true, "" } };
+			/// <summary>
+			/// The add-in's code given to the trial form in place of the version.
+			/// </summary>
+			public const string ProductUninstallCode = "xlQuickTools";
+			public const string msgAdxThreadError = "The licensing component of the add-in could not be started. Please reinstall the add-in.";
 
 			public static AddIns.Common.AdxThreadInfoProperties GetThreadInfoProperties()
 			{
@@ -28,7 +45,7 @@ namespace AddinExpress.AddIns
 					xlQuickTools.Localization.strings.ResourceManager,
 					null,
 					System.Reflection.Assembly.GetExecutingAssembly(),
-					AddinExpress.AddIns.xlQuickTools.AddinImages.quick_tools_all_16_64,
+					AddinExpress.AddIns.xlQuickTools.Properties.Resources.quick_tools_all_16_64,
 					AddIns.XL.IxnenexAddinBuyNowUrlCode.xlQuickTools
 				);
 				return Result;

@@ -9,6 +9,7 @@ using System.Threading;
 using System.Windows.Forms;
 using AddinExpress.AddIns.Common;
 using AddinExpress.AddIns.Common.Marketing;
+using AddinExpress.AddIns.Common.XL;
 using AddinExpress.AddIns.Templates.ActivationWizard;
 using AddinExpress.AddIns.Templates.Localization;
 using AddinExpress.AddIns.xlQuickTools.Column;

@@ -20,6 +20,7 @@ using System.Globalization;
 using AddinExpress.XL;
 using AddinExpress.MSO;
 using AddinExpress.AddIns.Common.XL;
+using AddinExpress.AddIns.Common.Windows;
 using Excel = Microsoft.Office.Interop.Excel;
 using DevExpress.XtraBars;
 
@@ -495,6 +496,11 @@ namespace AddinExpress.AddIns.xlQuickTools
                 appObject.Method1("Add-in Express\\Quick Tools for Excel", "EQKT2");
             }
         }
+
+        // The forms AddinManager calls: they reach the members above and below.
+        internal AdxThreadInfo(Common.AdxThreadInfoProperties properties) : this() { }
+        internal string GenerateSupportMail(string productName) { return GenerateSupportMail(); }
+        internal DialogResult ShowAboutForm(bool atStartup) { return ShowAboutForm(); }
 
         /// <summary>
         /// Method3 is called on the live object before its COM reference is released.

@@ -10,6 +10,7 @@
 using Microsoft.Win32;
 using System;
 using System.Runtime.InteropServices;
+using AddinImages = AddinExpress.AddIns.xlQuickTools.Properties.Resources;
 
 namespace AddinExpress.AddIns.xlQuickTools
 {
@@ -25,6 +26,7 @@ namespace AddinExpress.AddIns.xlQuickTools
 
         public override void OnAddinModuleAddinStartupComplete(object sender, EventArgs e)
         {
+            ColumnAssistantResourcesManager.Initialize();
             base.OnAddinModuleAddinStartupComplete(sender, e);
         }
 

@@ -16,6 +16,7 @@ using msgs = AddinExpress.AddIns.Templates.Localization.messages;
 using System.Reflection;
 using System.Windows.Forms;
 using System.Collections.Generic;
+using AddinImages = AddinExpress.AddIns.xlQuickTools.Properties.Resources;
 
 namespace AddinExpress.AddIns.xlQuickTools {
     [ComVisible(false)]

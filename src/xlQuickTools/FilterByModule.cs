@@ -10,6 +10,7 @@ using AddinExpress.AddIns.Common;
 using AddinExpress.AddIns.Templates;
 using AddinExpress.AddIns.XL;
 using AddinExpress.AddIns.xlQuickTools.Localization;
+using AddinImages = AddinExpress.AddIns.xlQuickTools.Properties.Resources;
 
 #pragma warning disable 1591
 

@@ -9,6 +9,7 @@ using AddinExpress.AddIns.Common;
 using AddinExpress.AddIns.Templates;
 using AddinExpress.AddIns.XL;
 using AddinExpress.AddIns.xlQuickTools.Localization;
+using AddinImages = AddinExpress.AddIns.xlQuickTools.Properties.Resources;
 
 #pragma warning disable 1591
 
@@ -94,7 +95,7 @@ namespace AddinExpress.AddIns.xlQuickTools
                         {
                             if (area != null)
                             {
-                                if (this.ModuleInstance.Module.HostMajorVersion >= 12)
+                                if (ModuleInstance.Module.HostMajorVersion >= 12)
                                 {
                                     area.Select();
                                     area.Copy(Type.Missing);
@@ -134,9 +135,9 @@ namespace AddinExpress.AddIns.xlQuickTools
         private void doTransform()
         {
             AddinManager.Logger.AddMessage(" #### FormulaToValueModule.DoTransform");
-            this.ModuleInstance.CheckSelection();
+            ModuleInstance.CheckSelection();
 
-            if (this.ModuleInstance.SelectionIsNotRange)
+            if (ModuleInstance.SelectionIsNotRange)
             {
                 Messages.ShowWarning(AddinImages.to_value_all_16_64, AddinExpress.AddIns.Templates.Localization.messages.WarningSelectionIsNotRange, productNameQuickTools);
                 return;
@@ -232,7 +233,7 @@ namespace AddinExpress.AddIns.xlQuickTools
             {
                 try
                 {
-                    if (this.ModuleInstance.Module.HostMajorVersion >= 12)
+                    if (ModuleInstance.Module.HostMajorVersion >= 12)
                     {
                         excelCommandBars.GetType().InvokeMember("ExecuteMso", BindingFlags.InvokeMethod, null, excelCommandBars, new object[] { "PasteValues" });
                     }

@@ -1,3 +1,4 @@
+using AddinExpress.AddIns.Common.XL;
 using AddinExpress.AddIns.Common;
 using AddinExpress.AddIns.Templates;
 using AddinExpress.AddIns.XL;
@@ -11,6 +12,7 @@ using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Threading;
 using Excel = Microsoft.Office.Interop.Excel;
+using AddinImages = AddinExpress.AddIns.xlQuickTools.Properties.Resources;
 
 namespace AddinExpress.AddIns.xlQuickTools
 {

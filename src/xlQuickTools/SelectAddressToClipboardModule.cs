@@ -8,6 +8,7 @@ using AddinExpress.MSO;
 using AddinExpress.AddIns.Common;
 using AddinExpress.AddIns.Templates.Addressing.L2T;
 using AddinExpress.AddIns.XL;
+using AddinImages = AddinExpress.AddIns.xlQuickTools.Properties.Resources;
 
 namespace AddinExpress.AddIns.xlQuickTools
 {

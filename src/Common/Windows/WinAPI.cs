@@ -86,6 +86,17 @@ namespace AddinExpress.AddIns.Common.Windows
         }
         #endregion
 
+        #region Locale
+
+        // Gives the user's default locale id. No Windows API is called: the id is the one of the
+        // user's current culture, which the runtime takes from the system settings.
+        internal static int GetUserDefaultLCID()
+        {
+            return System.Globalization.CultureInfo.CurrentCulture.LCID;
+        }
+
+        #endregion
+
     }
     #endregion
 }

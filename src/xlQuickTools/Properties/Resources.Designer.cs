@@ -48,5 +48,345 @@ namespace AddinExpress.AddIns.xlQuickTools.Properties {
                 resourceCulture = value;
             }
         }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Icon similar to (Icon).
+        /// </summary>
+        internal static global::System.Drawing.Icon about_all_16_64 {
+            get {
+                object obj = ResourceManager.GetObject("about_all_16_64", resourceCulture);
+                return ((global::System.Drawing.Icon)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Icon similar to (Icon).
+        /// </summary>
+        internal static global::System.Drawing.Icon activate_all_16_64 {
+            get {
+                object obj = ResourceManager.GetObject("activate_all_16_64", resourceCulture);
+                return ((global::System.Drawing.Icon)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Icon similar to (Icon).
+        /// </summary>
+        internal static global::System.Drawing.Icon address_to_clipboard {
+            get {
+                object obj = ResourceManager.GetObject("address_to_clipboard", resourceCulture);
+                return ((global::System.Drawing.Icon)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Icon similar to (Icon).
+        /// </summary>
+        internal static global::System.Drawing.Icon apply_all_16_64 {
+            get {
+                object obj = ResourceManager.GetObject("apply_all_16_64", resourceCulture);
+                return ((global::System.Drawing.Icon)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Icon similar to (Icon).
+        /// </summary>
+        internal static global::System.Drawing.Icon apply_recent {
+            get {
+                object obj = ResourceManager.GetObject("apply_recent", resourceCulture);
+                return ((global::System.Drawing.Icon)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Icon similar to (Icon).
+        /// </summary>
+        internal static global::System.Drawing.Icon as_absolute_reference_all_16_32 {
+            get {
+                object obj = ResourceManager.GetObject("as_absolute_reference_all_16_32", resourceCulture);
+                return ((global::System.Drawing.Icon)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Icon similar to (Icon).
+        /// </summary>
+        internal static global::System.Drawing.Icon as_external_and_absolute_reference_all_16_32 {
+            get {
+                object obj = ResourceManager.GetObject("as_external_and_absolute_reference_all_16_32", resourceCulture);
+                return ((global::System.Drawing.Icon)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Icon similar to (Icon).
+        /// </summary>
+        internal static global::System.Drawing.Icon as_external_reference_all_16_32 {
+            get {
+                object obj = ResourceManager.GetObject("as_external_reference_all_16_32", resourceCulture);
+                return ((global::System.Drawing.Icon)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Icon similar to (Icon).
+        /// </summary>
+        internal static global::System.Drawing.Icon calculate {
+            get {
+                object obj = ResourceManager.GetObject("calculate", resourceCulture);
+                return ((global::System.Drawing.Icon)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Icon similar to (Icon).
+        /// </summary>
+        internal static global::System.Drawing.Icon calculate_group {
+            get {
+                object obj = ResourceManager.GetObject("calculate_group", resourceCulture);
+                return ((global::System.Drawing.Icon)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Icon similar to (Icon).
+        /// </summary>
+        internal static global::System.Drawing.Icon clean_group {
+            get {
+                object obj = ResourceManager.GetObject("clean_group", resourceCulture);
+                return ((global::System.Drawing.Icon)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Icon similar to (Icon).
+        /// </summary>
+        internal static global::System.Drawing.Icon clear_all_16_64 {
+            get {
+                object obj = ResourceManager.GetObject("clear_all_16_64", resourceCulture);
+                return ((global::System.Drawing.Icon)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Icon similar to (Icon).
+        /// </summary>
+        internal static global::System.Drawing.Icon column_manager_all_16_64 {
+            get {
+                object obj = ResourceManager.GetObject("column_manager_all_16_64", resourceCulture);
+                return ((global::System.Drawing.Icon)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Icon similar to (Icon).
+        /// </summary>
+        internal static global::System.Drawing.Icon comment_group {
+            get {
+                object obj = ResourceManager.GetObject("comment_group", resourceCulture);
+                return ((global::System.Drawing.Icon)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Icon similar to (Icon).
+        /// </summary>
+        internal static global::System.Drawing.Icon convert_formulas_group {
+            get {
+                object obj = ResourceManager.GetObject("convert_formulas_group", resourceCulture);
+                return ((global::System.Drawing.Icon)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Icon similar to (Icon).
+        /// </summary>
+        internal static global::System.Drawing.Icon copy_address_group {
+            get {
+                object obj = ResourceManager.GetObject("copy_address_group", resourceCulture);
+                return ((global::System.Drawing.Icon)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Icon similar to (Icon).
+        /// </summary>
+        internal static global::System.Drawing.Icon empty_columns {
+            get {
+                object obj = ResourceManager.GetObject("empty_columns", resourceCulture);
+                return ((global::System.Drawing.Icon)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Icon similar to (Icon).
+        /// </summary>
+        internal static global::System.Drawing.Icon empty_rows {
+            get {
+                object obj = ResourceManager.GetObject("empty_rows", resourceCulture);
+                return ((global::System.Drawing.Icon)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Icon similar to (Icon).
+        /// </summary>
+        internal static global::System.Drawing.Icon empty_sheets {
+            get {
+                object obj = ResourceManager.GetObject("empty_sheets", resourceCulture);
+                return ((global::System.Drawing.Icon)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Icon similar to (Icon).
+        /// </summary>
+        internal static global::System.Drawing.Icon filter_all_16_64 {
+            get {
+                object obj = ResourceManager.GetObject("filter_all_16_64", resourceCulture);
+                return ((global::System.Drawing.Icon)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Icon similar to (Icon).
+        /// </summary>
+        internal static global::System.Drawing.Icon filter_by_group {
+            get {
+                object obj = ResourceManager.GetObject("filter_by_group", resourceCulture);
+                return ((global::System.Drawing.Icon)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Icon similar to (Icon).
+        /// </summary>
+        internal static global::System.Drawing.Icon help_all_16_32 {
+            get {
+                object obj = ResourceManager.GetObject("help_all_16_32", resourceCulture);
+                return ((global::System.Drawing.Icon)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Icon similar to (Icon).
+        /// </summary>
+        internal static global::System.Drawing.Icon insert_picture_all_16_64 {
+            get {
+                object obj = ResourceManager.GetObject("insert_picture_all_16_64", resourceCulture);
+                return ((global::System.Drawing.Icon)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Icon similar to (Icon).
+        /// </summary>
+        internal static global::System.Drawing.Icon manage_group {
+            get {
+                object obj = ResourceManager.GetObject("manage_group", resourceCulture);
+                return ((global::System.Drawing.Icon)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Icon similar to (Icon).
+        /// </summary>
+        internal static global::System.Drawing.Icon quick_tools_all_16_64 {
+            get {
+                object obj = ResourceManager.GetObject("quick_tools_all_16_64", resourceCulture);
+                return ((global::System.Drawing.Icon)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Icon similar to (Icon).
+        /// </summary>
+        internal static global::System.Drawing.Icon support_all_16_32 {
+            get {
+                object obj = ResourceManager.GetObject("support_all_16_32", resourceCulture);
+                return ((global::System.Drawing.Icon)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Icon similar to (Icon).
+        /// </summary>
+        internal static global::System.Drawing.Icon sync_selection_all_16_64 {
+            get {
+                object obj = ResourceManager.GetObject("sync_selection_all_16_64", resourceCulture);
+                return ((global::System.Drawing.Icon)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Icon similar to (Icon).
+        /// </summary>
+        internal static global::System.Drawing.Icon to_absolute_all_16_32 {
+            get {
+                object obj = ResourceManager.GetObject("to_absolute_all_16_32", resourceCulture);
+                return ((global::System.Drawing.Icon)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Icon similar to (Icon).
+        /// </summary>
+        internal static global::System.Drawing.Icon to_absolute_all_16_64 {
+            get {
+                object obj = ResourceManager.GetObject("to_absolute_all_16_64", resourceCulture);
+                return ((global::System.Drawing.Icon)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Icon similar to (Icon).
+        /// </summary>
+        internal static global::System.Drawing.Icon to_relative_all_16_32 {
+            get {
+                object obj = ResourceManager.GetObject("to_relative_all_16_32", resourceCulture);
+                return ((global::System.Drawing.Icon)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Icon similar to (Icon).
+        /// </summary>
+        internal static global::System.Drawing.Icon to_relative_all_16_64 {
+            get {
+                object obj = ResourceManager.GetObject("to_relative_all_16_64", resourceCulture);
+                return ((global::System.Drawing.Icon)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Icon similar to (Icon).
+        /// </summary>
+        internal static global::System.Drawing.Icon to_value_all_16_32 {
+            get {
+                object obj = ResourceManager.GetObject("to_value_all_16_32", resourceCulture);
+                return ((global::System.Drawing.Icon)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Icon similar to (Icon).
+        /// </summary>
+        internal static global::System.Drawing.Icon to_value_all_16_64 {
+            get {
+                object obj = ResourceManager.GetObject("to_value_all_16_64", resourceCulture);
+                return ((global::System.Drawing.Icon)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Icon similar to (Icon).
+        /// </summary>
+        internal static global::System.Drawing.Icon tools_group {
+            get {
+                object obj = ResourceManager.GetObject("tools_group", resourceCulture);
+                return ((global::System.Drawing.Icon)(obj));
+            }
+        }
     }
 }
