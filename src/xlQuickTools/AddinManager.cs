@@ -864,6 +864,7 @@ namespace AddinExpress.AddIns.xlQuickTools {
     private bool ribbonCreatedBox8;
 
     public void GetRibbonTab(ADXRibbonTab tab) {
+      tab.PropertyChanging += onRibbonControl_PropertyChanging;
       if (DPIUtils.IsShortRibbonTabNames(Module.NativeWindowHandle))
         tab.Caption = xlLocalization.ui.RibbonTab144;
 

@@ -35,7 +35,7 @@ namespace AddinExpress.AddIns.xlQuickTools
         {
             get
             {
-                return ModuleInstance.Module.FindRibbonControl("TabIxnenexTools") as ADXRibbonTab;
+                return ModuleInstance.Module.FindRibbonControl("TabIxnenexQuickTools") as ADXRibbonTab;
             }
         }
 

@@ -98,7 +98,6 @@ namespace ExcelStandIn
             }
         }
 
-        public object Item(object RowIndex, [Optional] object ColumnIndex) { return this[RowIndex, ColumnIndex]; }
 
         public IEnumerator GetEnumerator()
         {

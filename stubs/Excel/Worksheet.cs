@@ -37,8 +37,6 @@ namespace ExcelStandIn
         public int Index { get { return Xl.Position; } }
 
         public XL.Range Cells { get { return new Range(this, new Rect(1, 1, A1.MaxRow, A1.MaxCol)); } }
-        public XL.Range Rows { get { return new Range(this, new Rect(1, 1, A1.MaxRow, A1.MaxCol), Range.Kind.Rows); } }
-        public XL.Range Columns { get { return new Range(this, new Rect(1, 1, A1.MaxRow, A1.MaxCol), Range.Kind.Columns); } }
 
         /// <summary>From the first to the last cell with contents (A1 on an empty sheet).</summary>
         public XL.Range UsedRange
