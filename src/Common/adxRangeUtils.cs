@@ -5,8 +5,8 @@
  * external form "[Book1.xlsx]Sheet1!$A$1" when asked. SpecialCells gives null where Excel finds no
  * cells. The used data range of a range is its part inside the sheet's block of cells that hold
  * something: the sheet's used range without the empty rows and columns at its edges (cells that
- * are only formatted are no data); it is null when the sheet holds nothing or the range lies
- * outside. A range is empty when COUNTA finds nothing in it (a formula counts, even one that gives
+ * are only formatted are no data); a range wholly outside it (or on an empty sheet) is its own.
+ * A range is empty when COUNTA finds nothing in it (a formula counts, even one that gives
  * ""). IsProtected and IsFinal can warn the user before they answer true.
  */
 using System;
@@ -179,7 +179,8 @@ namespace AddinExpress.AddIns.Common
         }
 
         /// <summary>
-        /// The part of the range inside its sheet's data block (see the head of this file).
+        /// The part of the range inside its sheet's data block (see the head of this file); a range
+        /// wholly outside it (or on an empty sheet) comes back whole, for the caller to find it empty.
         /// </summary>
         public static Range GetUsedDataRange(Range range)
         {
@@ -189,9 +190,8 @@ namespace AddinExpress.AddIns.Common
             {
                 sheet = range.Worksheet;
                 dataRange = getDataRange(sheet);
-                if (dataRange == null)
-                    return null;
-                return adxExcelUtils.Application.excelApp.Intersect(range, dataRange);
+                Range part = dataRange == null ? null : adxExcelUtils.Application.excelApp.Intersect(range, dataRange);
+                return part ?? range.Cells;
             }
             finally
             {

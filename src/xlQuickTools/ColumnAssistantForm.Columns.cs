@@ -279,6 +279,15 @@ namespace AddinExpress.AddIns.xlQuickTools
         }
 
 
+        /// <summary>
+        /// True when this form found the sheet's auto-filter on and turned it off (it puts it back
+        /// when it closes).
+        /// </summary>
+        internal bool AutoFilterTurnedOff
+        {
+            get { return LatestAutoFilterMode; }
+        }
+
         #endregion
 
         #region Columns list

@@ -4,7 +4,9 @@
  * asks for an update, a selection inside the listed data range only refreshes the list; any other
  * range replaces the screen with one for that range. The hosted screen turns the sheet's auto-filter
  * off when it is created and back on when it closes, so the pane closes it whenever it is replaced,
- * cleared or hidden. The screen's own Close hides the pane.
+ * cleared or hidden; a screen that turned the filter off and gives way to one for another range of the
+ * same sheet is kept hidden until the pane is cleared, so that the filter goes back where it was. The
+ * screen's own Close hides the pane.
  */
 using System;
 using System.Drawing;
@@ -24,6 +26,18 @@ namespace AddinExpress.AddIns.xlQuickTools.Column
         /// The hosted screen; null while the pane is empty.
         /// </summary>
         private ColumnAssistantForm assistantForm;
+
+        /// <summary>
+        /// The sheet of the hosted screen's range.
+        /// </summary>
+        private string assistantSheetName;
+
+        /// <summary>
+        /// A screen that turned the sheet's auto-filter off and was replaced by one for another range
+        /// of the same sheet. It stays hidden and is closed last, so it puts the filter back on its own
+        /// range; the screens after it find the filter off and leave it so.
+        /// </summary>
+        private ColumnAssistantForm autoFilterForm;
 
         public ColumnAssistantPane()
         {
@@ -85,12 +99,32 @@ namespace AddinExpress.AddIns.xlQuickTools.Column
                     return;
                 }
 
-                ClearContent();
+                sheet = range.Worksheet;
+                string sheetName = sheet.Name;
+
+                if ((assistantForm != null) && (sheetName == assistantSheetName))
+                {
+                    if ((autoFilterForm == null) && assistantForm.AutoFilterTurnedOff)
+                    {
+                        autoFilterForm = assistantForm;
+                        assistantForm = null;
+                        autoFilterForm.Hide();
+                    }
+                    else
+                    {
+                        ColumnAssistantForm oldForm = assistantForm;
+                        assistantForm = null;
+                        closeForm(oldForm);
+                    }
+                }
+                else
+                {
+                    ClearContent();
+                }
 
                 // The address names the sheet, so the screen finds its range (and puts the
                 // auto-filter back there) after the user has gone to another sheet.
-                sheet = range.Worksheet;
-                string address = "'" + sheet.Name.Replace("'", "''") + "'!" +
+                string address = "'" + sheetName.Replace("'", "''") + "'!" +
                     AddinExpress.AddIns.Common.adxRangeUtils.Address(range, false, false, Excel.XlReferenceStyle.xlA1, false, null);
 
                 ColumnAssistantForm form = new ColumnAssistantForm(address);
@@ -101,6 +135,7 @@ namespace AddinExpress.AddIns.xlQuickTools.Column
                 form.FormClosed += this.onAssistantFormClosed;
 
                 assistantForm = form;
+                assistantSheetName = sheetName;
                 this.Controls.Add(form);
                 form.Show();
             }
@@ -127,20 +162,29 @@ namespace AddinExpress.AddIns.xlQuickTools.Column
         }
 
         /// <summary>
-        /// Closes the hosted screen, which turns the sheet's auto-filter back on, and leaves the pane
-        /// empty.
+        /// Closes the hosted screen (and a kept one), which turns the sheet's auto-filter back on,
+        /// and leaves the pane empty.
         /// </summary>
         public void ClearContent()
         {
             ColumnAssistantForm form = assistantForm;
+            ColumnAssistantForm filterForm = autoFilterForm;
 
+            // Cleared first, so that onAssistantFormClosed knows the pane closed them.
+            assistantForm = null;
+            autoFilterForm = null;
+            assistantSheetName = null;
+
+            closeForm(form);
+            closeForm(filterForm);
+        }
+
+        private void closeForm(ColumnAssistantForm form)
+        {
             if (form == null)
             {
                 return;
             }
-
-            // Cleared first, so that onAssistantFormClosed knows the pane closed it.
-            assistantForm = null;
 
             try
             {

@@ -72,7 +72,7 @@ namespace AddinExpress.AddIns.xlQuickTools {
         }
 
         public override void OnRibbonButtonClick(object sender, IRibbonControl control, bool pressed) {
-            Excel.Worksheet activeWorksheet = ExcelApp.ActiveSheet as Excel.Worksheet;
+            Excel.Worksheet activeWorksheet = (sender == rbDeleteBlankColumns || sender == rbDeleteBlankRows || sender == rbDeleteEmptySheets) ? ExcelApp.ActiveSheet as Excel.Worksheet : null;
             if (activeWorksheet != null) {
                 try {
                     if (activeWorksheet.IsProtected(true, productNameQuickTools, getIcon(sender))) return;

@@ -20,9 +20,19 @@ namespace ExcelStandIn
         public AddinModule Module { get; private set; }
         public bool Stopped { get; private set; }
 
+        /// <summary>The host started last.</summary>
+        public static Host Current { get; private set; }
+
         public static Host Start(string xlsxPath)
         {
+            return Start(xlsxPath, null);
+        }
+
+        /// <summary>loaded runs when the add-in is loaded, before the first workbook activation (whose dialogue may be modal).</summary>
+        internal static Host Start(string xlsxPath, Action loaded)
+        {
             var host = new Host();
+            Current = host;
             host.App = new Application();
             var book = new Workbook(host.App, xlsxPath);
             host.App.Books.Add(book);
@@ -36,6 +46,7 @@ namespace ExcelStandIn
                 control.QueryProperty(ADXRibbonControlPropertyType.ribcpVisible);
                 if (control is ADXRibbonCustomComboBox) control.QueryProperty(ADXRibbonControlPropertyType.ctpText);
             }
+            if (loaded != null) loaded();
             book.Activate();
             return host;
         }

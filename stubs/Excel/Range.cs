@@ -398,6 +398,10 @@ namespace ExcelStandIn
             {
                 App.CutCopy = this;
                 App.CutMode = false;
+                // Excel puts the copied cells on the clipboard (here as text: tabs between cells, a line per row).
+                Rect f = First;
+                System.Windows.Forms.Clipboard.SetText(string.Concat(Enumerable.Range(f.R1, f.Rows).Select(r =>
+                    string.Join("\t", Enumerable.Range(f.C1, f.Cols).Select(c => Sheet.Xl.Cell(r, c).GetFormattedString())) + "\r\n")));
                 return true;
             }
             Range dest = (Range)Destination;

@@ -77,6 +77,7 @@ namespace xlQuickTools.Tests
             foreach (Form form in System.Windows.Forms.Application.OpenForms.Cast<Form>().ToList())
             {
                 if (!form.Modal || !form.Visible || handled.Contains(form)) continue;
+                if (form is AddinExpress.AddIns.Templates.ProgressForm) continue; // it closes itself when the work is done
                 handled.Add(form);
                 Seen.Add(TextOf(form));
                 string answer = answers.Count > 0 ? (last = answers.Dequeue()) : last;

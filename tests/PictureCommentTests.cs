@@ -1,0 +1,91 @@
+/*
+ * Job 13: insert a picture as the comment of the selected cell (PictureCommentsModule).
+ */
+using System;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+
+namespace xlQuickTools.Tests
+{
+    public class PictureCommentTests
+    {
+        /// <summary>
+        /// Answers the open-file dialog (Mono's: a DialogForm with a file-name box and an Open button) with a
+        /// file name, or Cancel when it is null; once the dialog is gone, a Dialogs watcher answers the rest.
+        /// </summary>
+        sealed class PickFile : IDisposable
+        {
+            readonly Timer timer = new Timer { Interval = 50 };
+            Dialogs then;
+
+            /// <summary>The texts of the dialogs that followed the file dialog.</summary>
+            public string All { get { return then == null ? "" : then.All; } }
+
+            public PickFile(string path, params string[] answers)
+            {
+                timer.Tick += (s, e) =>
+                {
+                    Form form = System.Windows.Forms.Application.OpenForms.Cast<Form>()
+                        .FirstOrDefault(f => f.Modal && f.Visible && f.GetType().FullName.EndsWith("CommonDialog+DialogForm"));
+                    if (form == null)
+                    {
+                        if (then == null) then = new Dialogs(answers);
+                        return;
+                    }
+                    if (path == null) { ((IButtonControl)form.CancelButton).PerformClick(); return; }
+                    ComboBox name = Descendants(form).OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown);
+                    name.Text = path;
+                    ((IButtonControl)form.AcceptButton).PerformClick();
+                };
+                timer.Start();
+            }
+
+            static System.Collections.Generic.IEnumerable<Control> Descendants(Control parent)
+            {
+                foreach (Control c in parent.Controls)
+                {
+                    yield return c;
+                    foreach (Control d in Descendants(c)) yield return d;
+                }
+            }
+
+            public void Dispose()
+            {
+                timer.Dispose();
+                if (then != null) then.Dispose();
+            }
+        }
+
+        /// <summary>Writes a PNG of 40 by 30 pixels beside the workbook.</summary>
+        static string Picture(Session s)
+        {
+            string png = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(s.Path), "picture.png");
+            using (var bitmap = new Bitmap(40, 30)) bitmap.Save(png, ImageFormat.Png);
+            return png;
+        }
+
+        [Fact]
+        public void FirstCellGetsACommentWithThePictureAndItsSize()
+        {
+            Ui.Run(() =>
+            {
+                using (var s = Session.Start(ws => ws.Cell("A1").Value = 1))
+                {
+                    string png = Picture(s);
+                    s.Run("select B2:C3");
+                    using (var pick = new PickFile(png))
+                    {
+                        s.Click(s.Manager.rbAddComment);
+                        Assert.Equal("", pick.All);
+                    }
+                    string print = s.Run("print");
+                    Assert.Contains("comment B2: \" \" size 40x30 picture " + png + "\n", print);
+                    Assert.DoesNotContain("comment C3", print);
+                }
+            });
+        }
+    }
+}
