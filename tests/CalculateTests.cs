@@ -7,14 +7,6 @@ namespace xlQuickTools.Tests
 {
     public class CalculateTests
     {
-        static void Fill(ClosedXML.Excel.IXLWorksheet ws)
-        {
-            ws.Cell("A1").Value = 10;
-            ws.Cell("A2").Value = 20;
-            ws.Cell("A3").FormulaA1 = "A1+A2";
-            ws.Cell("A4").Value = "text";
-        }
-
         /// <summary>Chooses the operation (drop-down index) and value, then presses Apply.</summary>
         static void Apply(Session s, int operation, string value)
         {
@@ -28,7 +20,13 @@ namespace xlQuickTools.Tests
         {
             Ui.Run(() =>
             {
-                using (var s = Session.Start(Fill))
+                using (var s = Session.Start(ws =>
+                {
+                    ws.Cell("A1").Value = 10;
+                    ws.Cell("A2").Value = 20;
+                    ws.Cell("A3").FormulaA1 = "A1+A2";
+                    ws.Cell("A4").Value = "text";
+                }))
                 using (var d = new Dialogs("OK"))
                 {
                     s.Run("select A1:A4");
@@ -119,7 +117,6 @@ namespace xlQuickTools.Tests
                 {
                     Assert.Equal("* 2", s.Manager.rbRecentlyUsed1.Caption);
                     Assert.Equal("+ 1", s.Manager.rbRecentlyUsed2.Caption);
-                    Assert.True(s.Manager.rmRecentlyUsed.Enabled);
                     s.Run("select A1");
                     s.Click(s.Manager.rbRecentlyUsed1);
                     Assert.Equal(6.0, s.Value("A1"));

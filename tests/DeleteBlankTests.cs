@@ -28,6 +28,10 @@ namespace xlQuickTools.Tests
                     Assert.Contains("2 blank rows have been deleted.", d.All);
                     Assert.Equal(new object[] { 11.0, 21.0, 41.0, 61.0, 71.0, null },
                         new[] { "A1", "A2", "A3", "A4", "A5", "A6" }.Select(a => s.Value(a)).ToArray());
+                    // a selection outside the data deletes nothing and says so (not the last count)
+                    s.Run("select E10:F12");
+                    s.Click(s.Manager.rbDeleteBlankRows);
+                    Assert.Contains("0 blank rows have been deleted.", d.Seen.Last());
                 }
             });
         }
@@ -99,7 +103,7 @@ namespace xlQuickTools.Tests
                     Assert.Contains("1 blank row has been deleted.", d.All);
                     Assert.Equal("c", s.Value("A3"));
                     Assert.Equal("outside", s.Value("D3"));
-                    Assert.Equal("$A$1:$B$3", s.Sheet.Range["A1", System.Type.Missing].ListObject.Range.Address);
+                    Assert.Equal("$A$1:$B$3", s.Sheet.Range["A1", System.Type.Missing].ListObject.Range.get_Address());
                 }
             });
         }

@@ -30,7 +30,7 @@ namespace xlQuickTools.Tests
                     Assert.Equal("7", s.Sheet.Range["B1", System.Type.Missing].Formula);
                     Assert.Equal(2.0, s.Value("A1"));
                     Assert.Equal(3.0, s.Value("A2"));
-                    Assert.Equal("$A$1:$B$3", ((Microsoft.Office.Interop.Excel.Range)s.App.Selection).Address);
+                    Assert.Equal("$A$1:$B$3", ((Microsoft.Office.Interop.Excel.Range)s.App.Selection).get_Address());
                     Assert.Equal("kept", Clipboard.GetText());
                 }
             });

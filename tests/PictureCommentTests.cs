@@ -87,5 +87,47 @@ namespace xlQuickTools.Tests
                 }
             });
         }
+
+        [Fact]
+        public void AnOldCommentKeepsItsTextAndCancelChangesNothing()
+        {
+            Ui.Run(() =>
+            {
+                using (var s = Session.Start(ws => { ws.Cell("A1").Value = 1; ws.Cell("B2").GetComment().AddText("note"); }))
+                {
+                    string png = Picture(s);
+                    s.Run("select C3");
+                    using (new PickFile(null)) s.Click(s.Manager.rbAddComment);
+                    Assert.DoesNotContain("comment C3", s.Run("print"));
+                    s.Run("select B2");
+                    using (new PickFile(png)) s.Click(s.Manager.rbAddComment);
+                    Assert.Contains("comment B2: \"note\" size 40x30 picture " + png + "\n", s.Run("print"));
+                }
+            });
+        }
+
+        [Fact]
+        public void ALockedCellOrAFinalWorkbookGetsNoCommentAndWarns()
+        {
+            Ui.Run(() =>
+            {
+                using (var s = Session.Start(ws => { ws.Cell("A1").Value = 1; ws.Protect(); }))
+                using (var pick = new PickFile(Picture(s), "OK"))
+                {
+                    s.Run("select B2");
+                    s.Click(s.Manager.rbAddComment);
+                    Assert.Contains("The worksheet is protected", pick.All);
+                    Assert.DoesNotContain("comment", s.Run("print"));
+                }
+                using (var s = Session.Start(fillBook: book => book.CustomProperties.Add("_MarkAsFinal", true)))
+                using (var pick = new PickFile(Picture(s), "OK"))
+                {
+                    s.Run("select B2");
+                    s.Click(s.Manager.rbAddComment);
+                    Assert.Contains("marked as final", pick.All);
+                    Assert.DoesNotContain("comment", s.Run("print"));
+                }
+            });
+        }
     }
 }

@@ -45,6 +45,11 @@ namespace xlQuickTools.Tests
                     s.Run("select A1:A2,C1");
                     s.Run("sheet Sheet3");
                     Assert.Equal("A1:A2,C1", Selection(s));
+                    // and so does a window activation (a new workbook)
+                    var book = (ExcelStandIn.Workbook)s.App.ActiveWorkbook;
+                    s.Run("open " + System.IO.Path.Combine(System.IO.Path.GetDirectoryName(s.Path), "New.xlsx"));
+                    Assert.Equal("A1:A2,C1", Selection(s));
+                    book.Activate();
                     // released, Sheet2's selection stays as it was
                     Toggle(s, false);
                     s.Run("select E5");

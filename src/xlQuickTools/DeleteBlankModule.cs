@@ -359,6 +359,7 @@ namespace AddinExpress.AddIns.xlQuickTools {
             Excel.Range rangeToDelete = null;
             Excel.Range refRange = null;
             bool hasTable = false;
+            resultsCount = -1;
 
             bool screenUpdating = true;
             

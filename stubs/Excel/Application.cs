@@ -78,23 +78,6 @@ namespace ExcelStandIn
             }
         }
 
-        /// <summary>Closes a workbook (without saving) and activates the next one.</summary>
-        public void Close(Workbook book)
-        {
-            Books.Remove(book);
-            if (activeBook == book)
-            {
-                if (EnableEvents)
-                {
-                    if (WindowDeactivate != null) WindowDeactivate(book, book.Window);
-                    if (WorkbookDeactivate != null) WorkbookDeactivate(book);
-                }
-                activeBook = null;
-                ActivateWorkbook(Books.LastOrDefault());
-            }
-            book.Xl.Dispose();
-        }
-
         public XL.Workbooks Workbooks { get { return new Workbooks(this); } }
         public XL.Workbook ActiveWorkbook { get { return activeBook; } }
         public object ActiveSheet { get { return activeBook == null ? null : activeBook.ActiveSheet; } }

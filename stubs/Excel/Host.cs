@@ -40,12 +40,7 @@ namespace ExcelStandIn
             host.Module.HostConnect(host.App);
             host.Module.HostCreateRibbon();
             host.Module.HostStartupComplete();
-            // Office asks for the ribbon controls' visibility and texts when it shows the ribbon.
-            foreach (ADXRibbonCustomControl control in host.RibbonControls())
-            {
-                control.QueryProperty(ADXRibbonControlPropertyType.ribcpVisible);
-                if (control is ADXRibbonCustomComboBox) control.QueryProperty(ADXRibbonControlPropertyType.ctpText);
-            }
+            host.QueryRibbon();
             if (loaded != null) loaded();
             book.Activate();
             return host;
@@ -187,8 +182,19 @@ namespace ExcelStandIn
             return p == null ? null : p.GetValue(c, null) as IEnumerable;
         }
 
+        /// <summary>Office asks for the ribbon controls' visibility and the edit boxes' texts when it shows the ribbon.</summary>
+        void QueryRibbon()
+        {
+            foreach (ADXRibbonCustomControl control in RibbonControls().ToList())
+            {
+                control.QueryProperty(ADXRibbonControlPropertyType.ribcpVisible);
+                if (control is ADXRibbonCustomComboBox) control.QueryProperty(ADXRibbonControlPropertyType.ctpText);
+            }
+        }
+
         string PrintRibbon()
         {
+            QueryRibbon();
             var sb = new StringBuilder();
             foreach (ADXRibbonTab tab in Module.GetContainer().Components.OfType<ADXRibbonTab>()) PrintControl(sb, tab, 0);
             return sb.ToString();

@@ -2,7 +2,6 @@
  * Excel stand-in: ListObject (an Excel table, a ClosedXML table) with its ListRows and ListColumns.
  * The add-in reaches ListRows/ListColumns, Count, Item, Range and Delete through Type.InvokeMember.
  */
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using ClosedXML.Excel;
@@ -27,7 +26,6 @@ namespace ExcelStandIn
                 r.RangeAddress.LastAddress.RowNumber, r.RangeAddress.LastAddress.ColumnNumber);
         }
 
-        public string Name { get { return Table.Name; } }
         public XL.Range Range { get { return new Range(Sheet, RectOf(Table)); } }
         public bool ShowHeaders { get { return Table.ShowHeaderRow; } }
 
@@ -42,17 +40,8 @@ namespace ExcelStandIn
             }
         }
 
-        public XL.Range HeaderRowRange
-        {
-            get
-            {
-                Rect r = RectOf(Table);
-                return Table.ShowHeaderRow ? new Range(Sheet, new Rect(r.R1, r.C1, r.R1, r.C2)) : null;
-            }
-        }
-
         public XL.ListRows ListRows { get { return new ListRows(this); } }
-        public XL.ListColumns ListColumns { get { return new ListColumns(this); } }
+        public ListColumns ListColumns { get { return new ListColumns(this); } }
     }
 
     public class ListRows : XL.ListRows
@@ -70,15 +59,10 @@ namespace ExcelStandIn
             }
         }
 
-        public XL.ListRow this[int Index] { get { return new ListRow(list, ((Range)list.DataBodyRange).First.R1 + Index - 1); } }
-
-        public IEnumerator GetEnumerator()
-        {
-            for (int i = 1; i <= Count; i++) yield return this[i];
-        }
+        public ListRow this[int Index] { get { return new ListRow(list, ((Range)list.DataBodyRange).First.R1 + Index - 1); } }
     }
 
-    public class ListRow : XL.ListRow
+    public class ListRow
     {
         readonly ListObject list;
         readonly IXLRange row;
@@ -99,7 +83,7 @@ namespace ExcelStandIn
         }
     }
 
-    public class ListColumns : XL.ListColumns
+    public class ListColumns
     {
         readonly ListObject list;
 
@@ -108,7 +92,7 @@ namespace ExcelStandIn
         public int Count { get { return ListObject.RectOf(list.Table).Cols; } }
 
         /// <summary>By 1-based position or by heading.</summary>
-        public XL.ListColumn this[object Index]
+        public ListColumn this[object Index]
         {
             get
             {
@@ -117,14 +101,9 @@ namespace ExcelStandIn
                 return new ListColumn(list, t.C1 + i - 1);
             }
         }
-
-        public IEnumerator GetEnumerator()
-        {
-            for (int i = 1; i <= Count; i++) yield return this[i];
-        }
     }
 
-    public class ListColumn : XL.ListColumn
+    public class ListColumn
     {
         readonly ListObject list;
         readonly IXLRange column;

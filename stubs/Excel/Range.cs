@@ -4,13 +4,11 @@
  * double, string, bool, DateTime, error codes as int, null for empty; a 1-based object[,] for several cells.
  */
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.InteropServices;
-using System.Text;
 using System.Text.RegularExpressions;
 using ClosedXML.Excel;
 using XL = Microsoft.Office.Interop.Excel;
@@ -52,8 +50,6 @@ namespace ExcelStandIn
         // ---- shape ----
 
         public XL.Worksheet Worksheet { get { return Sheet; } }
-        public object Parent { get { return Sheet; } }
-        public XL.Application Application { get { return App; } }
 
         public dynamic Areas { get { return EmbeddedTypes.Wrap("Areas", new AreasCollection(this)); } }
 
@@ -77,7 +73,7 @@ namespace ExcelStandIn
             }
         }
 
-        public long CountLarge { get { return Rects.Sum(r => (long)r.Rows * r.Cols); } }
+        internal long CountLarge { get { return Rects.Sum(r => (long)r.Rows * r.Cols); } }
 
         /// <summary>Item: (row, column) relative to the first area; one index counts rows, columns or cells.</summary>
         public object this[object RowIndex, [Optional] object ColumnIndex]
@@ -98,20 +94,6 @@ namespace ExcelStandIn
             }
         }
 
-
-        public IEnumerator GetEnumerator()
-        {
-            foreach (Rect a in Rects)
-            {
-                if (kind == Kind.Rows)
-                    for (int r = a.R1; r <= a.R2; r++) yield return Make(new[] { new Rect(r, a.C1, r, a.C2) }, Kind.Rows);
-                else if (kind == Kind.Columns)
-                    for (int c = a.C1; c <= a.C2; c++) yield return Make(new[] { new Rect(a.R1, c, a.R2, c) }, Kind.Columns);
-                else
-                    for (int r = a.R1; r <= a.R2; r++)
-                        for (int c = a.C1; c <= a.C2; c++) yield return Make(new[] { new Rect(r, c, r, c) });
-            }
-        }
 
         public XL.Range CurrentRegion
         {
@@ -215,12 +197,6 @@ namespace ExcelStandIn
         public object get_Value([Optional] object RangeValueDataType) { return Value; }
         public void set_Value(object RangeValueDataType, object value) { Value = value; }
 
-        public object Value2
-        {
-            get { return Gather(c => { object v = Cells_.ValueOf(c); return v is DateTime ? (object)((DateTime)v).ToOADate() : v; }); }
-            set { Value = value; }
-        }
-
         public object Text
         {
             get
@@ -262,11 +238,6 @@ namespace ExcelStandIn
                 if (used.All(x => !x)) return false;
                 return DBNull.Value;
             }
-            set
-            {
-                bool v = Convert.ToBoolean(value);
-                foreach (var p in Parts) p.Style.Protection.Locked = v;
-            }
         }
 
         public object Hidden
@@ -285,17 +256,6 @@ namespace ExcelStandIn
                     }
                 }
                 return true;
-            }
-            set
-            {
-                bool hide = Convert.ToBoolean(value);
-                foreach (Rect r in Rects)
-                {
-                    if (r.WholeColumns && !r.WholeRows)
-                        for (int c = r.C1; c <= r.C2; c++) { if (hide) Sheet.Xl.Column(c).Hide(); else Sheet.Xl.Column(c).Unhide(); }
-                    else
-                        for (int row = r.R1; row <= r.R2; row++) { if (hide) Sheet.Xl.Row(row).Hide(); else Sheet.Xl.Row(row).Unhide(); }
-                }
             }
         }
 
@@ -343,10 +303,8 @@ namespace ExcelStandIn
             {
                 foreach (IXLCell cell in Sheet.Xl.Range(r.R1, r.C1, r.R2, r.C2).CellsUsed(XLCellsUsedOptions.Contents))
                 {
-                    bool take;
-                    if (Type == XL.XlCellType.xlCellTypeFormulas) take = cell.HasFormula;
-                    else if (Type == XL.XlCellType.xlCellTypeConstants) take = !cell.HasFormula && !cell.Value.IsBlank;
-                    else throw new NotSupportedException("SpecialCells " + Type);
+                    if (Type != XL.XlCellType.xlCellTypeFormulas) throw new NotSupportedException("SpecialCells " + Type);
+                    bool take = cell.HasFormula;
                     if (take && flags != 0) take = (flags & Cells_.ValueKind(cell)) != 0;
                     if (take) found.Add(cell);
                 }
@@ -361,8 +319,8 @@ namespace ExcelStandIn
         {
             bool byColumns = !Missing(SearchOrder) && Convert.ToInt32(SearchOrder) == (int)XL.XlSearchOrder.xlByColumns;
             bool previous = SearchDirection == XL.XlSearchDirection.xlPrevious;
-            bool whole = !Missing(LookAt) && Convert.ToInt32(LookAt) == (int)XL.XlLookAt.xlWhole;
-            bool values = !Missing(LookIn) && Convert.ToInt32(LookIn) == (int)XL.XlFindLookIn.xlValues;
+            bool whole = !Missing(LookAt) && Convert.ToInt32(LookAt) == 1; // xlWhole
+            bool values = !Missing(LookIn) && Convert.ToInt32(LookIn) == -4163; // xlValues
             bool caseSensitive = !Missing(MatchCase) && Convert.ToBoolean(MatchCase);
             string pattern = Regex.Escape(A1.Invariant(What)).Replace(@"\*", ".*").Replace(@"\?", ".").Replace("~.*", @"\*").Replace("~.", @"\?");
             var rx = new Regex(whole ? "^" + pattern + "$" : pattern, caseSensitive ? RegexOptions.None : RegexOptions.IgnoreCase);
@@ -385,11 +343,6 @@ namespace ExcelStandIn
         {
             App.SelectRange(this);
             return true;
-        }
-
-        public object Activate()
-        {
-            return Select();
         }
 
         public object Copy([Optional] object Destination)
@@ -435,7 +388,7 @@ namespace ExcelStandIn
                 else if (r.WholeColumns && !r.WholeRows) Sheet.Xl.Columns(r.C1, r.C2).Delete();
                 else
                 {
-                    bool left = Missing(Shift) ? r.Rows > r.Cols : Convert.ToInt32(Shift) == (int)XL.XlDeleteShiftDirection.xlShiftToLeft;
+                    bool left = Missing(Shift) ? r.Rows > r.Cols : Convert.ToInt32(Shift) == -4159; // xlShiftToLeft
                     part.Delete(left ? XLShiftDeletedCells.ShiftCellsLeft : XLShiftDeletedCells.ShiftCellsUp);
                 }
             }

@@ -3,7 +3,6 @@
  * and the Workbooks collection of the application.
  */
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -37,12 +36,9 @@ namespace ExcelStandIn
 
         public string Name { get { return path == null ? "Book1" : Path.GetFileName(path); } }
         public string FullName { get { return path == null ? Name : Path.GetFullPath(path); } }
-        public object Parent { get { return App; } }
-        public XL.Application Application { get { return App; } }
 
         public object ActiveSheet { get { return active; } }
         public XL.Sheets Worksheets { get { return new Sheets(this); } }
-        public XL.Sheets Sheets { get { return new Sheets(this); } }
 
         internal List<Worksheet> SheetList { get { return sheets; } }
 
@@ -55,11 +51,6 @@ namespace ExcelStandIn
             {
                 var p = Xl.CustomProperties.FirstOrDefault(x => x.Name == "_MarkAsFinal");
                 return p != null && Convert.ToBoolean(p.Value);
-            }
-            set
-            {
-                if (Xl.CustomProperties.Any(x => x.Name == "_MarkAsFinal")) Xl.CustomProperties.Delete("_MarkAsFinal");
-                if (value) Xl.CustomProperties.Add("_MarkAsFinal", true);
             }
         }
 
@@ -134,8 +125,6 @@ namespace ExcelStandIn
             }
         }
 
-
-        public IEnumerator GetEnumerator() { return book.SheetList.ToList().GetEnumerator(); }
     }
 
     public class Workbooks : XL.Workbooks
@@ -144,8 +133,7 @@ namespace ExcelStandIn
 
         internal Workbooks(Application app) { this.app = app; }
 
-        public int Count { get { return app.Books.Count; } }
-
+        /// <summary>By 1-based position or by name.</summary>
         public XL.Workbook this[object Index]
         {
             get
@@ -154,10 +142,6 @@ namespace ExcelStandIn
                 return app.Books[Convert.ToInt32(Index) - 1];
             }
         }
-
-        public XL.Workbook Open(string Filename) { return app.Open(Filename); }
-
-        public IEnumerator GetEnumerator() { return app.Books.ToList().GetEnumerator(); }
     }
 
     /// <summary>The workbook's window (Excel passes it with the window events).</summary>
@@ -166,8 +150,5 @@ namespace ExcelStandIn
         internal readonly Workbook Book;
 
         internal Window(Workbook book) { Book = book; }
-
-        public object ActiveSheet { get { return Book.ActiveSheet; } }
-        public string Caption { get { return Book.Name; } }
     }
 }

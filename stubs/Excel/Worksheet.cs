@@ -3,7 +3,6 @@
  * auto-filter: the filtered region, the values kept per column, and the rows it hides.
  */
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.InteropServices;
@@ -26,15 +25,8 @@ namespace ExcelStandIn
             Filter = new AutoFilterState(this);
         }
 
-        public string Name
-        {
-            get { return Xl.Name; }
-            set { Xl.Name = value; }
-        }
-
+        public string Name { get { return Xl.Name; } }
         public object Parent { get { return Book; } }
-        public XL.Application Application { get { return Book.App; } }
-        public int Index { get { return Xl.Position; } }
 
         public XL.Range Cells { get { return new Range(this, new Rect(1, 1, A1.MaxRow, A1.MaxCol)); } }
 
@@ -104,14 +96,9 @@ namespace ExcelStandIn
         {
             get
             {
-                if (Xl.Visibility == XLWorksheetVisibility.Hidden) return XL.XlSheetVisibility.xlSheetHidden;
-                if (Xl.Visibility == XLWorksheetVisibility.VeryHidden) return XL.XlSheetVisibility.xlSheetVeryHidden;
+                if (Xl.Visibility == XLWorksheetVisibility.Hidden) return 0; // xlSheetHidden
+                if (Xl.Visibility == XLWorksheetVisibility.VeryHidden) return (XL.XlSheetVisibility)2; // xlSheetVeryHidden
                 return XL.XlSheetVisibility.xlSheetVisible;
-            }
-            set
-            {
-                Xl.Visibility = value == XL.XlSheetVisibility.xlSheetVisible ? XLWorksheetVisibility.Visible
-                    : value == XL.XlSheetVisibility.xlSheetHidden ? XLWorksheetVisibility.Hidden : XLWorksheetVisibility.VeryHidden;
             }
         }
 
@@ -125,12 +112,6 @@ namespace ExcelStandIn
         public void Activate()
         {
             Book.ActivateSheet(this);
-        }
-
-        public object Select([Optional] object Replace)
-        {
-            Activate();
-            return true;
         }
 
         internal Range Selection
@@ -171,7 +152,6 @@ namespace ExcelStandIn
 
         public int Count { get { return sheet.Xl.Pictures.Count(); } }
 
-        public IEnumerator GetEnumerator() { return sheet.Xl.Pictures.GetEnumerator(); }
     }
 
     /// <summary>

@@ -18,8 +18,6 @@ namespace Microsoft.Office.Core
     public interface CommandBars
     {
         CommandBarControl FindControl([Optional] object Type, [Optional] object Id, [Optional] object Tag, [Optional] object Visible);
-        void ExecuteMso(string idMso);
-        bool GetEnabledMso(string idMso);
     }
 
     public interface CommandBarControl
@@ -48,23 +46,16 @@ namespace Microsoft.Office.Core
     public enum MsoAppLanguageID
     {
         msoLanguageIDInstall = 1,
-        msoLanguageIDUI = 2,
-        msoLanguageIDHelp = 3,
-        msoLanguageIDExeMode = 4,
-        msoLanguageIDUIPrevious = 5
+        msoLanguageIDUI = 2
     }
 
     public enum MsoControlType
     {
-        msoControlCustom = 0,
         msoControlButton = 1
     }
 
     public enum MsoShapeType
     {
-        msoShapeTypeMixed = -2,
-        msoAutoShape = 1,
-        msoComment = 4,
-        msoPicture = 13
+        msoComment = 4
     }
 }

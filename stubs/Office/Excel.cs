@@ -9,7 +9,6 @@
  */
 namespace Microsoft.Office.Interop.Excel
 {
-    using System.Collections;
     using System.Runtime.InteropServices;
 
     public interface _Application
@@ -48,9 +47,8 @@ namespace Microsoft.Office.Interop.Excel
     {
     }
 
-    public interface Workbooks : IEnumerable
+    public interface Workbooks
     {
-        int Count { get; }
         Workbook this[object Index] { get; }
     }
 
@@ -60,13 +58,12 @@ namespace Microsoft.Office.Interop.Excel
         string FullName { get; }
         object ActiveSheet { get; }
         Sheets Worksheets { get; }
-        Sheets Sheets { get; }
         bool ProtectStructure { get; }
-        bool Final { get; set; }
+        bool Final { get; }
         void Activate();
     }
 
-    public interface Sheets : IEnumerable
+    public interface Sheets
     {
         int Count { get; }
         object this[object Index] { get; }
@@ -78,21 +75,19 @@ namespace Microsoft.Office.Interop.Excel
 
     public interface Worksheet
     {
-        string Name { get; set; }
+        string Name { get; }
         object Parent { get; }
         Range Cells { get; }
         Range UsedRange { get; }
         /// <summary>Range[Cell1, Cell2]: the indexed property as C# reaches it on the interop type.</summary>
         RangeIndexer Range { get; }
-        Range get_Range(object Cell1, [Optional] object Cell2);
         bool AutoFilterMode { get; set; }
         bool FilterMode { get; }
         bool ProtectContents { get; }
-        XlSheetVisibility Visible { get; set; }
+        XlSheetVisibility Visible { get; }
         Shapes Shapes { get; }
         void ShowAllData();
         void Delete();
-        void Activate();
     }
 
     /// <summary>Carries the indexer of Worksheet.Range.</summary>
@@ -101,10 +96,9 @@ namespace Microsoft.Office.Interop.Excel
         Range this[object Cell1, [Optional] object Cell2] { get; }
     }
 
-    public interface Range : IEnumerable
+    public interface Range
     {
         Worksheet Worksheet { get; }
-        object Parent { get; }
         /// <summary>Areas (an embedded interop type).</summary>
         dynamic Areas { get; }
         Range Cells { get; }
@@ -121,12 +115,11 @@ namespace Microsoft.Office.Interop.Excel
         object Value { get; set; }
         object get_Value([Optional] object RangeValueDataType);
         void set_Value(object RangeValueDataType, object value);
-        object Value2 { get; set; }
         object Text { get; }
         object Formula { get; set; }
         object HasFormula { get; }
-        object Locked { get; set; }
-        object Hidden { get; set; }
+        object Locked { get; }
+        object Hidden { get; }
         object ColumnWidth { get; set; }
 
         string Address { get; }
@@ -142,7 +135,6 @@ namespace Microsoft.Office.Interop.Excel
 
         object AutoFit();
         object Select();
-        object Activate();
         object Copy([Optional] object Destination);
         object Cut([Optional] object Destination);
         object Delete([Optional] object Shift);
@@ -168,7 +160,7 @@ namespace Microsoft.Office.Interop.Excel
             [Optional] object Arg30);
     }
 
-    public interface Shapes : IEnumerable
+    public interface Shapes
     {
         int Count { get; }
     }
@@ -183,45 +175,20 @@ namespace Microsoft.Office.Interop.Excel
 
     public interface ListObject
     {
-        string Name { get; }
         Range Range { get; }
         Range DataBodyRange { get; }
-        Range HeaderRowRange { get; }
         bool ShowHeaders { get; }
         ListRows ListRows { get; }
-        ListColumns ListColumns { get; }
     }
 
-    public interface ListRows : IEnumerable
+    public interface ListRows
     {
         int Count { get; }
-        ListRow this[int Index] { get; }
-    }
-
-    public interface ListRow
-    {
-        Range Range { get; }
-        void Delete();
-    }
-
-    public interface ListColumns : IEnumerable
-    {
-        int Count { get; }
-        ListColumn this[object Index] { get; }
-    }
-
-    public interface ListColumn
-    {
-        Range Range { get; }
-        void Delete();
     }
 
     public enum XlCellType
     {
-        xlCellTypeConstants = 2,
-        xlCellTypeBlanks = 4,
         xlCellTypeLastCell = 11,
-        xlCellTypeVisible = 12,
         xlCellTypeFormulas = -4123
     }
 
@@ -235,15 +202,12 @@ namespace Microsoft.Office.Interop.Excel
 
     public enum XlSheetVisibility
     {
-        xlSheetHidden = 0,
-        xlSheetVeryHidden = 2,
         xlSheetVisible = -1
     }
 
     public enum XlReferenceStyle
     {
-        xlA1 = 1,
-        xlR1C1 = -4150
+        xlA1 = 1
     }
 
     public enum XlReferenceType
@@ -266,35 +230,8 @@ namespace Microsoft.Office.Interop.Excel
         xlPrevious = 2
     }
 
-    public enum XlFindLookIn
-    {
-        xlComments = -4144,
-        xlFormulas = -4123,
-        xlValues = -4163
-    }
-
-    public enum XlLookAt
-    {
-        xlWhole = 1,
-        xlPart = 2
-    }
-
-    public enum XlDeleteShiftDirection
-    {
-        xlShiftToLeft = -4159,
-        xlShiftUp = -4162
-    }
-
     public enum XlInsertShiftDirection
     {
-        xlShiftDown = -4121,
         xlShiftToRight = -4161
-    }
-
-    public enum XlAutoFilterOperator
-    {
-        xlAnd = 1,
-        xlOr = 2,
-        xlFilterValues = 7
     }
 }
