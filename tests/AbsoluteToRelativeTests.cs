@@ -85,5 +85,27 @@ namespace xlQuickTools.Tests
                 }
             });
         }
+
+        [Fact]
+        public void ManyAreasAreConvertedBehindTheProgressWindow()
+        {
+            Ui.Run(() =>
+            {
+                using (var s = Session.Start(ws =>
+                {
+                    for (int r = 1; r <= 43; r += 2) ws.Cell(r, 2).FormulaA1 = "A" + r + "*2";
+                }))
+                using (var d = new Dialogs("OK"))
+                {
+                    var areas = new System.Collections.Generic.List<string>();
+                    for (int r = 1; r <= 43; r += 2) areas.Add("B" + r);
+                    s.Run("select " + string.Join(",", areas));
+                    s.Click(s.Manager.rbAllToAbsolute);
+                    Assert.Equal("=$A$1*2", Formula(s, "B1"));
+                    Assert.Equal("=$A$43*2", Formula(s, "B43"));
+                    Assert.Empty(d.Seen);
+                }
+            });
+        }
     }
 }

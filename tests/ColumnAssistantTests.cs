@@ -30,9 +30,8 @@ namespace xlQuickTools.Tests
         {
             s.Manager.enableTaskPane = true;
             XlTaskPanesManager.ShowTaskPane(s.Manager.TaskPaneItem, true);
-            var pane = (ColumnAssistantPane)s.Manager.TaskPaneItem.TaskPaneInstance;
-            Assert.True(pane.Active);
-            return pane.Controls.OfType<ColumnAssistantForm>().Single(f => f.Visible);
+            Assert.True(s.Manager.TaskPaneItem.TaskPaneInstance.Active);
+            return Current(s);
         }
 
         static T Field<T>(ColumnAssistantForm form, string name)
@@ -194,12 +193,11 @@ namespace xlQuickTools.Tests
                     Fill(b.Worksheet("Sheet1"));
                     b.Worksheet("Sheet1").Cell("F10").Value = "x";
                     var w2 = b.AddWorksheet("Sheet2");
-                    w2.Cell("A1").Value = 1; w2.Cell("B1").Value = 2;
+                    for (int r = 1; r <= 3; r++) { w2.Cell(r, 1).Value = r; w2.Cell(r, 2).Value = r * 2; }
                 }))
                 using (var d = new Dialogs("OK"))
                 {
                     s.Run("select B2");
-                    var pane = (ColumnAssistantPane)s.Manager.TaskPaneItem.TaskPaneInstance;
                     Open(s);
                     s.Run("select F10");
                     Assert.Equal("Column F", Names(Tree(Current(s))));
@@ -218,12 +216,17 @@ namespace xlQuickTools.Tests
             Ui.Run(() =>
             {
                 using (var s = Session.Start(ws => { Fill(ws); ws.Range("A1:C5").SetAutoFilter(); }))
-                using (var d = new Dialogs("Cancel"))
+                using (var d = new Dialogs("Close"))
                 {
                     s.Run("select B2");
                     s.Click(s.Manager.rbColumnAssistant);
                     var pane = (ColumnAssistantPane)s.Manager.TaskPaneItem.TaskPaneInstance;
-                    System.IO.File.WriteAllText("/tmp/tcol-lic.txt", d.All + "\n" + pane.Active + " " + pane.Enabled + " " + pane.Controls.Count + " " + s.Sheet.AutoFilterMode);
+                    Assert.Contains("trial period is over", d.All);
+                    Assert.True(pane.Active);
+                    Assert.False(pane.Enabled);
+                    s.Run("select A3");
+                    Assert.Empty(pane.Controls.OfType<ColumnAssistantForm>());
+                    Assert.True(s.Sheet.AutoFilterMode);
                 }
             });
         }

@@ -5,6 +5,7 @@ using System;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
@@ -20,6 +21,7 @@ namespace xlQuickTools.Tests
         {
             readonly Timer timer = new Timer { Interval = 50 };
             Dialogs then;
+            bool ready;
 
             /// <summary>The texts of the dialogs that followed the file dialog.</summary>
             public string All { get { return then == null ? "" : then.All; } }
@@ -35,12 +37,28 @@ namespace xlQuickTools.Tests
                         if (then == null) then = new Dialogs(answers);
                         return;
                     }
+                    if (Listing(form)) { ready = false; return; }
+                    if (!ready) { ready = true; return; }
                     if (path == null) { ((IButtonControl)form.CancelButton).PerformClick(); return; }
                     ComboBox name = Descendants(form).OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown);
                     name.Text = path;
                     ((IButtonControl)form.AcceptButton).PerformClick();
                 };
                 timer.Start();
+            }
+
+            /// <summary>
+            /// True while Mono's dialog still lists the folder on its worker thread: closing the dialog before that
+            /// thread reports back kills the process (the thread invokes on the gone window), so the answer waits
+            /// for it and one more tick.
+            /// </summary>
+            static bool Listing(Form form)
+            {
+                const BindingFlags any = BindingFlags.Instance | BindingFlags.NonPublic;
+                object dialog = form.GetType().GetField("owner", any).GetValue(form);
+                object vfs = typeof(FileDialog).GetField("vfs", any).GetValue(dialog);
+                var worker = vfs.GetType().GetField("worker", any).GetValue(vfs) as System.Threading.Thread;
+                return worker != null && worker.IsAlive;
             }
 
             static System.Collections.Generic.IEnumerable<Control> Descendants(Control parent)
