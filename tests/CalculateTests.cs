@@ -71,7 +71,7 @@ namespace xlQuickTools.Tests
         }
 
         [Fact]
-        public void LockedCellsOfAProtectedSheetAreSkippedAndCounted()
+        public void LockedCellsAreSkippedAndCountedAndALockedSelectionDoesNotStick()
         {
             Ui.Run(() =>
             {
@@ -81,7 +81,7 @@ namespace xlQuickTools.Tests
                     ws.Cell("A2").Value = 2;
                     ws.Cell("A1").Style.Protection.Locked = false;
                     ws.Protect();
-                }))
+                }, book => book.AddWorksheet("Sheet2").Cell("A1").Value = 3))
                 using (var d = new Dialogs("OK"))
                 {
                     s.Run("select A1:A2");
@@ -89,6 +89,14 @@ namespace xlQuickTools.Tests
                     Assert.Equal(6.0, s.Value("A1"));
                     Assert.Equal(2.0, s.Value("A2"));
                     Assert.Contains("1 of the selected cells was locked", d.All);
+                    // a locked selection changes nothing; a selection on an unprotected sheet afterwards is changed
+                    s.Run("select A2");
+                    Apply(s, 0, "5");
+                    Assert.Contains("no numbers or formulas to calculate, or it is protected", d.All);
+                    s.Run("sheet Sheet2");
+                    s.Run("select A1");
+                    Apply(s, 0, "5");
+                    Assert.Equal(8.0, s.Value("A1"));
                 }
             });
         }

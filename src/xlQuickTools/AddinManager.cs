@@ -552,7 +552,8 @@ namespace AddinExpress.AddIns.xlQuickTools {
                 else
                   ProtectedSelection = false;
               }
-            }
+            } else if (ProtectedSelection)
+              ProtectedSelection = false;
 
             SelectionHasValues = false;
             SelectionHasFormulas = false;
