@@ -88,7 +88,7 @@ namespace ExcelStandIn
             get
             {
                 var ws = ActiveSheet as Worksheet;
-                return ws == null ? null : ws.Selection;
+                return ws == null ? null : ws.SelectedShape ?? ws.Selection;
             }
         }
 
@@ -97,6 +97,7 @@ namespace ExcelStandIn
             if (range.Sheet != ActiveSheet)
                 throw new COMException("Select method of Range class failed", unchecked((int)0x800A03EC));
             range.Sheet.Selected = new Range(range.Sheet, range.Rects);
+            range.Sheet.SelectedShape = null;
             if (EnableEvents && SheetSelectionChange != null) SheetSelectionChange(range.Sheet, range.Sheet.Selected);
         }
 

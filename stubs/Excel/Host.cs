@@ -55,7 +55,7 @@ namespace ExcelStandIn
         }
 
         /// <summary>
-        /// open PATH | sheet NAME | select ADDRESS | set ADDRESS VALUE-OR-=FORMULA | print [ADDRESS] | ribbon |
+        /// open PATH | sheet NAME | select ADDRESS | select comment ADDRESS | set ADDRESS VALUE-OR-=FORMULA | print [ADDRESS] | ribbon |
         /// click ID | edit ID TEXT | choose ID INDEX | save [PATH] | quit
         /// </summary>
         public string Run(string commandLine)
@@ -81,6 +81,12 @@ namespace ExcelStandIn
                         }
                     case "select":
                         {
+                            if (rest.StartsWith("comment ", StringComparison.OrdinalIgnoreCase))
+                            {
+                                var cell = (Range)ActiveSheet.get_Range(rest.Substring(8).Trim());
+                                ActiveSheet.SelectedShape = cell.Comment.Shape;
+                                return "selected the comment of " + cell.get_Address(false, false) + "\n";
+                            }
                             var r = (Range)ActiveSheet.get_Range(rest);
                             r.Select();
                             return "selected " + r.get_Address(false, false) + "\n";

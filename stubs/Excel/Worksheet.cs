@@ -17,6 +17,8 @@ namespace ExcelStandIn
         internal readonly IXLWorksheet Xl;
         internal readonly AutoFilterState Filter;
         internal Range Selected;
+        // A selected object that is not a range (a comment's shape): Excel's Selection is then that object.
+        internal object SelectedShape;
 
         internal Worksheet(Workbook book, IXLWorksheet xl)
         {
