@@ -3,7 +3,8 @@
  * reads typed commands from standard input (one a line) on a background thread and runs each on the UI
  * thread, so the add-in's forms and dialogs are real windows; it prints what each command shows, and the
  * title and texts of each window the add-in opens. A modal dialog keeps its own message loop, in which
- * the commands still run (as they would queue behind it in Excel once it is closed).
+ * the commands still run (as they would queue behind it in Excel once it is closed): the reader waits for
+ * a command until it returns or opens a modal window; its output is printed when it returns.
  */
 using System;
 using System.Collections.Generic;
@@ -50,12 +51,16 @@ namespace ExcelStandIn
                 while (!host.Stopped && (line = Console.ReadLine()) != null)
                 {
                     string text = line;
-                    Print((string)ui.Invoke(new Func<string>(() =>
+                    var done = new ManualResetEvent(false);
+                    ui.BeginInvoke(new Action(() =>
                     {
                         CheckWindows(ui);
-                        return host.Run(text);
-                    })));
-                    ui.Invoke(new Action(() => CheckWindows(ui)));
+                        running = done;
+                        Print(host.Run(text));
+                        CheckWindows(ui);
+                        done.Set();
+                    }));
+                    done.WaitOne();
                 }
                 ui.Invoke(new Action(() => host.Stop()));
                 lock (output) Console.Out.Flush();
@@ -68,6 +73,8 @@ namespace ExcelStandIn
         }
 
         static readonly HashSet<Form> seen = new HashSet<Form>(), hooked = new HashSet<Form>();
+        /// <summary>Set when the command run last returns or opens a modal window (UI thread only).</summary>
+        static ManualResetEvent running;
 
         /// <summary>Prints each window that has opened since the last look.</summary>
         static void CheckWindows(Form ui)
@@ -80,6 +87,7 @@ namespace ExcelStandIn
                 if (hooked.Add(form))
                     form.VisibleChanged += (s, e) => { if (!form.Visible && seen.Remove(form)) Print("window closed: " + form.Text + "\n"); };
                 Print(DescribeWindow(form));
+                if (form.Modal && running != null) running.Set();
             }
         }
 
