@@ -37,6 +37,18 @@ namespace xlQuickTools.Tests
                     Assert.Equal(120.0, s.Value("A3"));
                     Assert.Equal("text", s.Value("A4"));
                     Assert.Empty(d.Seen);
+                    // under a comma-decimal culture a fraction still goes into the formula with a point
+                    var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+                    try
+                    {
+                        System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+                        s.Run("select A3");
+                        Apply(s, 2, "1,5");
+                        Apply(s, 4, "50");
+                    }
+                    finally { System.Threading.Thread.CurrentThread.CurrentCulture = culture; }
+                    Assert.Equal("=(((A1+A2)*2)*1.5)*0.5", s.Sheet.Range["A3", System.Type.Missing].Formula);
+                    Assert.Equal(90.0, s.Value("A3"));
                 }
             });
         }

@@ -582,7 +582,7 @@ namespace AddinExpress.AddIns.xlQuickTools
         }
         /// <summary>
         /// Builds the same RegistratorInfo and about form as the parameterless overload and shows
-        /// them modally in the same way.
+        /// them modally, centred on the given control.
         /// </summary>
         internal DialogResult ShowAboutForm(System.Windows.Forms.Control centerInControl)
         {
@@ -601,7 +601,8 @@ namespace AddinExpress.AddIns.xlQuickTools
 
             Templates.aboutForm about_form = new
                 AddinExpress.AddIns.Templates.aboutForm(regInfo);
-            DialogResult res = about_form.ShowDialog();
+            about_form.StartPosition = FormStartPosition.CenterParent;
+            DialogResult res = about_form.ShowDialog(centerInControl);
             if (about_form != null)
             {
                 about_form.Dispose();

@@ -193,14 +193,14 @@ namespace AddinExpress.AddIns.xlQuickTools
 
                 oDataRange = GetDataRange(oRange);
 
-                oCells = oDataRange.Cells;
-
-                oFirstCell = oCells[1, 1] as Excel.Range;
-
                 if (oDataRange == null)
                 {
                     return;
                 }
+
+                oCells = oDataRange.Cells;
+
+                oFirstCell = oCells[1, 1] as Excel.Range;
 
                 // Late-bound call through reflection with an empty argument array, so none of
                 // AutoFilter's optional parameters are passed.

@@ -23,7 +23,9 @@ namespace AddinExpress.AddIns.xlQuickTools
                 stream = assembly.GetManifestResourceStream("AddinExpress.AddIns.xlQuickTools.Column_Assistant.skin.png");
             }
             
-            SkinBmp = new Bitmap(stream);
+            // Copied, as a bitmap made from a stream needs that stream for its whole life.
+            using (Bitmap loaded = new Bitmap(stream))
+                SkinBmp = new Bitmap(loaded);
             if (stream != null)
                 stream.Dispose();
             stream = null;

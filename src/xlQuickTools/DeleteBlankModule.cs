@@ -416,34 +416,39 @@ namespace AddinExpress.AddIns.xlQuickTools {
                             }
                         }
 
-                        if (intersection.RangeAreasCount() > 1) {
-                            Messages.ShowWarning(getIcon(deleteType), messages.WarningAreas, productNameQuickTools);
-                            return;
-                        }
-                        
-                        bool useThreadProgressionForm = false;
-                        Excel.Range intersectionRows = null;
-                        Excel.Range intersectionColumns = null;
-                        try {
-                            if (deleteType == DeleteTypes.Rows) {
-                                intersectionRows = intersection.Rows;
-                                if (intersectionRows.Count >= 100) useThreadProgressionForm = true;
-                            } else if (deleteType == DeleteTypes.Columns) {
-                                intersectionColumns = intersection.Columns;
-                                if (intersectionColumns.Count >= 3) useThreadProgressionForm = true;
+                        // A selection wholly outside the used range leaves nothing to delete: the count stays 0.
+                        if (intersection != null) {
+                            if (intersection.RangeAreasCount() > 1) {
+                                Messages.ShowWarning(getIcon(deleteType), messages.WarningAreas, productNameQuickTools);
+                                return;
                             }
-                        } finally {
-                            if (intersectionRows != null) Marshal.ReleaseComObject(intersectionRows);
-                            intersectionRows = null;
-                            if (intersectionColumns != null) Marshal.ReleaseComObject(intersectionColumns);
-                            intersectionColumns = null;
-                        }
+                        
+                            bool useThreadProgressionForm = false;
+                            Excel.Range intersectionRows = null;
+                            Excel.Range intersectionColumns = null;
+                            try {
+                                if (deleteType == DeleteTypes.Rows) {
+                                    intersectionRows = intersection.Rows;
+                                    if (intersectionRows.Count >= 100) useThreadProgressionForm = true;
+                                } else if (deleteType == DeleteTypes.Columns) {
+                                    intersectionColumns = intersection.Columns;
+                                    if (intersectionColumns.Count >= 3) useThreadProgressionForm = true;
+                                }
+                            } finally {
+                                if (intersectionRows != null) Marshal.ReleaseComObject(intersectionRows);
+                                intersectionRows = null;
+                                if (intersectionColumns != null) Marshal.ReleaseComObject(intersectionColumns);
+                                intersectionColumns = null;
+                            }
 
-                        ProgressForm.DialogExecuteThread(this.deleteBlankWithProgress, useThreadProgressionForm, new object[] { excelSelection, intersection, deleteType, singleCellRange, hasTable, hostObj }, productNameQuickTools);
+                            ProgressForm.DialogExecuteThread(this.deleteBlankWithProgress, useThreadProgressionForm, new object[] { excelSelection, intersection, deleteType, singleCellRange, hasTable, hostObj }, productNameQuickTools);
+                        }
                     }
                 }
             } catch (Exception ex) {
                 AddinManager.Logger.AddException(" #### DeleteBlankModule.DoDeleteBlank", ex);
+                // A failure is not reported as a count of deleted rows or columns.
+                return;
             } finally {
                 if (excelSelection != null) Marshal.ReleaseComObject(excelSelection);
                 excelSelection = null;
@@ -522,6 +527,8 @@ namespace AddinExpress.AddIns.xlQuickTools {
                                             entireRange = rangeBase.EntireColumn;
                                             if (hasHeader) {
                                                 rangeAdd = rangeBase.RangeOffset(1, 0);
+                                                Marshal.ReleaseComObject(rangeBase);
+                                                rangeBase = null;
                                                 rangeBase = rangeAdd.get_Resize(rangeAdd.RowsCount() - 1, rangeAdd.ColumnsCount());
                                             }
                                         } else if (deleteType == DeleteTypes.Rows) {

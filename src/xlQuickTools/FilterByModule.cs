@@ -129,7 +129,7 @@ namespace AddinExpress.AddIns.xlQuickTools
                         AddinManager.Logger.AddException(" #### FilterByModule.ClearFilter.ShowAllData", ex);
                     }
 
-                    if (xlSheet.AutoFilterMode != filterEnabledBefore)
+                    if (!firstFilter && xlSheet.AutoFilterMode != filterEnabledBefore)
                     {
                         xlSheet.AutoFilterMode = filterEnabledBefore;
                     }
@@ -250,7 +250,7 @@ namespace AddinExpress.AddIns.xlQuickTools
 
             int found = 0;
             int upper = excelAreas.Count;
-            for (int i = 1; i <= upper; i++)
+            for (int i = 1; i <= upper && found < maxValuesCount; i++)
             {
                 Range area = null;
                 Range columns = null;

@@ -307,7 +307,10 @@ namespace AddinExpress.AddIns.xlQuickTools
                     if (zakl == 7)
                         _fromStringLines += ". . .";
                     else
+                    {
                         _fromStringLines += Environment.NewLine + indentation + Value;
+                        zakl++;
+                    }
                 }
             }
             else

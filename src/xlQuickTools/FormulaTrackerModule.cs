@@ -157,7 +157,7 @@ namespace AddinExpress.AddIns.xlQuickTools
                 else
                 {
                     if (Reg != null)
-                        ChangeButtonsState(Reg.TrackerActivated);
+                        ChangeButtonsState(Reg.TrackerActivated, true);
                 }
             }
         }
@@ -252,10 +252,11 @@ namespace AddinExpress.AddIns.xlQuickTools
             return null;
         }
 
-        internal void ChangeButtonsState(bool APressed)
+        internal void ChangeButtonsState(bool APressed, bool tabShowing = false)
         {
-            // While the add-in tab is hidden, tracking can only be switched off.
-            if (!adxRibbonTab.Visible)
+            // While the add-in tab is hidden, tracking can only be switched off. tabShowing is true
+            // when the tab is being shown, while its Visible still holds false.
+            if (!adxRibbonTab.Visible && !tabShowing)
                 APressed = false;
 
             rbUseTracker.Pressed = APressed;
@@ -272,7 +273,7 @@ namespace AddinExpress.AddIns.xlQuickTools
             EnadleTracking(APressed);
             // Reg is written only while the tab is visible, so a forced off caused by hiding does
             // not overwrite the user's saved choice.
-            if(adxRibbonTab.Visible )
+            if(adxRibbonTab.Visible || tabShowing)
                 Reg.TrackerActivated = APressed;
         }
 

@@ -25,7 +25,10 @@ namespace AddinExpress.AddIns.xlQuickTools {
             // The resource name must match the embedded resource exactly, including its namespace
             // prefix and folder path.
             System.IO.Stream skinStream = executingAssembly.GetManifestResourceStream("AddinExpress.AddIns.xlFormulaTracker.Resources.Skins.skin_ct.png");
-            BlackSkinBmp = new System.Drawing.Bitmap(skinStream);
+            // The bitmap is copied, because a bitmap made from a stream needs that stream for its
+            // whole life and the stream is closed below.
+            using (System.Drawing.Bitmap loaded = new System.Drawing.Bitmap(skinStream))
+                BlackSkinBmp = new System.Drawing.Bitmap(loaded);
             if (skinStream != null)
             {
                 skinStream.Dispose();

@@ -70,6 +70,8 @@ namespace AddinExpress.AddIns.xlQuickTools
 
         public void Clear()
         {
+            for (int i = this.Controls.Count - 1; i >= 0; i--)
+                this.Controls[i].Dispose();
             this.Controls.Clear();
             if (OnMsgUpdated != null)
                 OnMsgUpdated(this, new EventArgs());
@@ -116,6 +118,7 @@ namespace AddinExpress.AddIns.xlQuickTools
             if (item != null)
             {
                 this.Controls.Remove(item);
+                item.Dispose();
                 if (OnMsgUpdated != null)
                     OnMsgUpdated(this, new EventArgs());
             }

@@ -302,8 +302,8 @@ namespace AddinExpress.AddIns.xlQuickTools
     {
       if (SelectedOperationType == RangeOperationTypes.Percent || SelectedOperationType == RangeOperationTypes.MinusPercent || SelectedOperationType == RangeOperationTypes.PlusPercent)
       {
-        decimal v = Decimal.Parse(text);
-        if (v < 0)
+        decimal v;
+        if (Decimal.TryParse(text, out v) && v < 0)
         {
           (this.reValue as ADXRibbonCustomComboBox).Text = (v * (-1)).ToString(); ;
         }
@@ -450,9 +450,17 @@ namespace AddinExpress.AddIns.xlQuickTools
         return;
       }
 
-      if (SelectedOperationType == RangeOperationTypes.Divide && getDoubleValue(SelectedValue) == 0)
+      try
       {
-        Messages.ShowWarning(AddinImages.calculate, Localization.messages.WarningDevideByZero, productNameQuickTools);
+        if (SelectedOperationType == RangeOperationTypes.Divide && getDoubleValue(SelectedValue) == 0)
+        {
+          Messages.ShowWarning(AddinImages.calculate, Localization.messages.WarningDevideByZero, productNameQuickTools);
+          return;
+        }
+      }
+      catch (FormatException ex)
+      {
+        AddinManager.Logger.AddException(" #### RangeOperationsModule.DoOperation", ex);
         return;
       }
 
@@ -658,6 +666,10 @@ namespace AddinExpress.AddIns.xlQuickTools
           }
           finally
           {
+            if (cells != null)
+              Marshal.ReleaseComObject(cells);
+            cells = null;
+
             if (range != null)
               Marshal.ReleaseComObject(range);
             range = null;
@@ -714,17 +726,17 @@ namespace AddinExpress.AddIns.xlQuickTools
       {
         case RangeOperationTypes.Plus:
         case RangeOperationTypes.Minus:
-          return formula.ToString() + operationTypeToString(operation) + value.ToString();
+          return formula.ToString() + operationTypeToString(operation) + Convert.ToString(value, adxExcelUtils.EnUsCulture);
         case RangeOperationTypes.Multiply:
-          return addHooksToFormula(formula.ToString()) + "*" + value.ToString();
+          return addHooksToFormula(formula.ToString()) + "*" + Convert.ToString(value, adxExcelUtils.EnUsCulture);
         case RangeOperationTypes.Divide:
-          return addHooksToFormula(formula.ToString()) + "/" + value.ToString();
+          return addHooksToFormula(formula.ToString()) + "/" + Convert.ToString(value, adxExcelUtils.EnUsCulture);
         case RangeOperationTypes.Percent:
-          return addHooksToFormula(formula.ToString()) + "*" + getPercentValue(operation, value).ToString();
+          return addHooksToFormula(formula.ToString()) + "*" + getPercentValue(operation, value).ToString(adxExcelUtils.EnUsCulture);
         case RangeOperationTypes.PlusPercent:
-          return addHooksToFormula(formula.ToString()) + "*" + getPercentValue(operation, value).ToString();
+          return addHooksToFormula(formula.ToString()) + "*" + getPercentValue(operation, value).ToString(adxExcelUtils.EnUsCulture);
         case RangeOperationTypes.MinusPercent:
-          return addHooksToFormula(formula.ToString()) + "*" + getPercentValue(operation, value).ToString();
+          return addHooksToFormula(formula.ToString()) + "*" + getPercentValue(operation, value).ToString(adxExcelUtils.EnUsCulture);
         default:
           return String.Empty;
       }

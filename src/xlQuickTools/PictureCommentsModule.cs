@@ -190,6 +190,8 @@ namespace AddinExpress.AddIns.xlQuickTools
                     cellsRange = null;
                     if (commentedRange != null) Marshal.ReleaseComObject(commentedRange);
                     commentedRange = null;
+                    // The early returns above skip the Dispose below.
+                    fileDialog.Dispose();
                 }
             }
 

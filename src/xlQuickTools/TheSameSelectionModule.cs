@@ -271,6 +271,13 @@ namespace AddinExpress.AddIns.xlQuickTools
             }
             finally
             {
+                // The selection fetched again above is this method's own reference.
+                if (excelSelection != null)
+                {
+                    Marshal.ReleaseComObject(excelSelection);
+                }
+                excelSelection = null;
+
                 if (excelAreas != null)
                 {
                     Marshal.ReleaseComObject(excelAreas);

@@ -149,9 +149,9 @@ namespace AddinExpress.AddIns.xlQuickTools
         {
             System.Drawing.Point pt1 = System.Windows.Forms.Control.MousePosition;
             Point cursorPoint = new Point(pt1.X, Control.MousePosition.Y);
-            // Example: screen width 1920, form width 150, cursor X 1850. Since 1850 > 1770, X
-            // becomes 1700, and after the +25 offset the form ends at 1875, still on screen.
-            if (Control.MousePosition.X > System.Windows.Forms.Screen.PrimaryScreen.Bounds.Width - this.Size.Width)
+            // Example: screen width 1920, form width 150, cursor X 1850. Since 1850 > 1745 (the
+            // +25 offset counted in), X becomes 1700, and the form ends at 1875, still on screen.
+            if (Control.MousePosition.X > System.Windows.Forms.Screen.PrimaryScreen.Bounds.Width - this.Size.Width - 25)
             {
                 // Clamps to 0 when the form is wider than the cursor's distance from the left
                 // edge, so it never starts off-screen on the left.
@@ -164,7 +164,7 @@ namespace AddinExpress.AddIns.xlQuickTools
                     cursorPoint.X = cursorPoint.X - this.Size.Width;
                 }
             }
-            if (System.Windows.Forms.Control.MousePosition.Y > System.Windows.Forms.Screen.PrimaryScreen.Bounds.Height - this.Size.Height)
+            if (System.Windows.Forms.Control.MousePosition.Y > System.Windows.Forms.Screen.PrimaryScreen.Bounds.Height - this.Size.Height - 25)
             {
                 if (cursorPoint.Y - this.Size.Height < 0)
                 {
@@ -187,6 +187,7 @@ namespace AddinExpress.AddIns.xlQuickTools
             Rectangle rectBorder = new Rectangle(this.DisplayRectangle.X, this.DisplayRectangle.Y, this.DisplayRectangle. Width - 1, this.DisplayRectangle.Height - 1);
 
             e.Graphics.DrawRectangle(borderPen, rectBorder);
+            borderPen.Dispose();
 
             base.OnPaint(e);
         }

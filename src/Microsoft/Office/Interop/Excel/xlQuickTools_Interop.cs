@@ -63,6 +63,7 @@ namespace Microsoft.Office.Interop.Excel
     [ComImport()]
     [Guid("000C0314-0000-0000-C000-000000000046")]
     [TypeIdentifier()]
+    [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     public interface FillFormat : Microsoft.Office.Core._IMsoDispObj
     {
         /// <summary>
