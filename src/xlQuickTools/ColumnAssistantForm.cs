@@ -377,28 +377,28 @@ namespace AddinExpress.AddIns.xlQuickTools
         /// </summary>
         public string ColumnNumberToName(int ColumnNumber)
         {
-            string strMod = string.Empty;
+            string columnName = string.Empty;
 
             while (ColumnNumber > 0)
             {
-                int length = ColumnNumber % 26;
-                bool AllZ = false;
-                if (length == 0)
+                int remainder = ColumnNumber % 26;
+                bool borrow = false;
+                if (remainder == 0)
                 {
-                    length = 26;
-                    AllZ = true;
+                    remainder = 26;
+                    borrow = true;
                 }
 
-                strMod = (char)(length - 1 + 'A') + strMod;
+                columnName = (char)(remainder - 1 + 'A') + columnName;
                 ColumnNumber = ColumnNumber / 26;
 
-                if (AllZ)
+                if (borrow)
                 {
                     ColumnNumber--;
                 }
             }
 
-            return strMod;
+            return columnName;
         }
 
         /// <summary>
@@ -425,14 +425,12 @@ namespace AddinExpress.AddIns.xlQuickTools
         /// </summary>
         public string GetNodeRangeAddress(TreeListNode node)
         {
-            string strRes = string.Empty;
-
             if ((node != null) && (node.GetValue("Range") != null))
             {
                 return node.GetValue("Range").ToString();
             }
 
-            return strRes;
+            return string.Empty;
         }
 
         /// <summary>
@@ -441,14 +439,12 @@ namespace AddinExpress.AddIns.xlQuickTools
         /// </summary>
         public object GetNodeColumnWidth(TreeListNode node)
         {
-            object result = (object)0;
-
             if ((node != null) && (node.GetValue("ColumnWidth") != null))
             {
                 return node.GetValue("ColumnWidth");
             }
 
-            return result;
+            return 0;
         }
 
         #endregion
@@ -798,26 +794,26 @@ namespace AddinExpress.AddIns.xlQuickTools
         {
             List<int> selectedNodesIndexes = GetSelectedNodesIndexes();
 
-            int i = -1;
+            int previousIndex = -1;
 
             foreach (int selectedNodesIndex in selectedNodesIndexes)
             {
-                if (i == -1)
+                if (previousIndex == -1)
                 {
-                    i = selectedNodesIndex;
+                    previousIndex = selectedNodesIndex;
                 }
                 else
                 {
-                    int j = selectedNodesIndex - i;
+                    int gap = selectedNodesIndex - previousIndex;
 
-                    if (j < 0) { j *= -1; }
+                    if (gap < 0) { gap *= -1; }
 
-                    if (j > 1)
+                    if (gap > 1)
                     {
                         return true;
                     }
 
-                    i = selectedNodesIndex;
+                    previousIndex = selectedNodesIndex;
                 }
             }
 
@@ -1264,13 +1260,11 @@ namespace AddinExpress.AddIns.xlQuickTools
             myBrush.Dispose();
             myBrush = null;
 
-            Rectangle colCell = e.Bounds;
-
             // Two pixels are left off the bottom, which leaves a gap between rows.
-            Rectangle nodeRect = new Rectangle(colCell.X, e.Bounds.Y, e.Bounds.Width, e.Bounds.Height - 2);
+            Rectangle nodeRect = new Rectangle(e.Bounds.X, e.Bounds.Y, e.Bounds.Width, e.Bounds.Height - 2);
 
-            Rectangle rectR = new Rectangle(0, 0, 0, 0);
-            Rectangle rectL = new Rectangle(0, 0, 0, 0);
+            Rectangle rectR = Rectangle.Empty;
+            Rectangle rectL = Rectangle.Empty;
 
             if (e.Column.VisibleIndex == (e.Node.TreeList.VisibleColumns.Count - 1))
             {
@@ -1329,18 +1323,18 @@ namespace AddinExpress.AddIns.xlQuickTools
             // the drop goes after the last node.
             if (this.NodeDragOver == e.Node)
             {
-                SolidBrush selectedNodeBorderColor = new SolidBrush(Color.FromArgb(73, 111, 160));
+                SolidBrush dropMarkerBrush = new SolidBrush(Color.FromArgb(73, 111, 160));
 
-                Rectangle topRect = new Rectangle(nodeRect.X, nodeRect.Y, nodeRect.Width, 2);
+                Rectangle markerRect = new Rectangle(nodeRect.X, nodeRect.Y, nodeRect.Width, 2);
 
                 if (AfterLatestNode)
                 {
-                    topRect = new Rectangle(nodeRect.X, nodeRect.Y + nodeRect.Height - 3, nodeRect.Width, 2);
+                    markerRect = new Rectangle(nodeRect.X, nodeRect.Y + nodeRect.Height - 3, nodeRect.Width, 2);
                 }
 
-                e.Graphics.FillRectangle(selectedNodeBorderColor, topRect);
+                e.Graphics.FillRectangle(dropMarkerBrush, markerRect);
 
-                selectedNodeBorderColor.Dispose();
+                dropMarkerBrush.Dispose();
             }
 
             e.Handled = true;

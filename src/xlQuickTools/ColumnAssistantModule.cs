@@ -56,7 +56,7 @@ namespace AddinExpress.AddIns.xlQuickTools
         }
 
         /// <summary>
-        /// Three guards run in order: the enable flag stored by showColumnAssinstantForm, an
+        /// Three guards run in order: the enable flag stored by showColumnAssistantForm, an
         /// existing pane instance, and an active pane. If any of them fails, the event does
         /// nothing.
         /// </summary>
@@ -66,7 +66,7 @@ namespace AddinExpress.AddIns.xlQuickTools
                 return;
             if (AddinManager.Getinstance().TaskPaneItem.TaskPaneInstance == null)
                 return;
-            if (!(AddinManager.Getinstance().TaskPaneItem.TaskPaneInstance as Column.ColumnAssistantPane).Active)
+            if (!AddinManager.Getinstance().TaskPaneItem.TaskPaneInstance.Active)
                 return;
             (AddinManager.Getinstance().TaskPaneItem.TaskPaneInstance as Column.ColumnAssistantPane).UpdateColumnAssistant();
         }
@@ -79,7 +79,7 @@ namespace AddinExpress.AddIns.xlQuickTools
         {
             if (AddinManager.Getinstance().TaskPaneItem.TaskPaneInstance == null)
                 return;
-            if (!(AddinManager.Getinstance().TaskPaneItem.TaskPaneInstance as Column.ColumnAssistantPane).Active)
+            if (!AddinManager.Getinstance().TaskPaneItem.TaskPaneInstance.Active)
                 return;
             (AddinManager.Getinstance().TaskPaneItem.TaskPaneInstance as Column.ColumnAssistantPane).ClearContent();
         }
@@ -88,7 +88,7 @@ namespace AddinExpress.AddIns.xlQuickTools
         {
             // The sender is compared by reference with the forwarded button. Every click,
             // whichever button it came from, then goes on to the base handler.
-            if (sender == rbColumnAssistant) { showColumnAssinstantForm(); }
+            if (sender == rbColumnAssistant) { showColumnAssistantForm(); }
             base.OnRibbonButtonClick(sender, control, pressed);
         }
 
@@ -129,12 +129,12 @@ namespace AddinExpress.AddIns.xlQuickTools
             return true;
         }
 
-        private void showColumnAssinstantForm()
+        private void showColumnAssistantForm()
         {
             // An already active pane is left alone, so repeated clicks neither rerun the check nor
             // log another click.
             if (AddinManager.Getinstance().TaskPaneItem.TaskPaneInstance != null
-                && (AddinManager.Getinstance().TaskPaneItem.TaskPaneInstance as Column.ColumnAssistantPane).Active)
+                && AddinManager.Getinstance().TaskPaneItem.TaskPaneInstance.Active)
             {
                 return;
             }
@@ -168,7 +168,7 @@ namespace AddinExpress.AddIns.xlQuickTools
             {
                 // Exceptions are logged and not rethrown, so a failed click does not reach the
                 // host.
-                AddinManager.Logger.AddException(" #### ColumnAssistantModule.ShowColumnAssinstantForm", Ex);
+                AddinManager.Logger.AddException(" #### ColumnAssistantModule.ShowColumnAssistantForm", Ex);
             }
             finally
             {

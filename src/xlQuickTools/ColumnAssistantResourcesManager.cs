@@ -59,7 +59,7 @@ namespace AddinExpress.AddIns.xlQuickTools
                 case ColumnAssistantSkinParts.FocusedNodeRight:
                     return new Rectangle(22, 1, 2, 26);
             }
-            return new Rectangle(0, 0, 0, 0);
+            return Rectangle.Empty;
         }
     }
 }
