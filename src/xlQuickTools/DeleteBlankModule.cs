@@ -82,7 +82,7 @@ namespace AddinExpress.AddIns.xlQuickTools {
             }
 
             if (sender == rbDeleteBlankColumns) {
-                if (checkIfWorksheetContaisAnyData()) {
+                if (checkIfWorksheetContainsAnyData()) {
                     doDeleteBlank(DeleteTypes.Columns);
                 } else {
                     // this worksheet does not have any data, not result to report
@@ -91,7 +91,7 @@ namespace AddinExpress.AddIns.xlQuickTools {
                     Messages.ShowInformation(getIcon(sender), resultMessage, productNameQuickTools);
                 }
             } else if (sender == rbDeleteBlankRows) {
-                if (checkIfWorksheetContaisAnyData()) {
+                if (checkIfWorksheetContainsAnyData()) {
                     doDeleteBlank(DeleteTypes.Rows);
                 } else {
                     // this worksheet does not have any data, not result to report
@@ -106,7 +106,7 @@ namespace AddinExpress.AddIns.xlQuickTools {
             base.OnRibbonButtonClick(sender, control, pressed);
         }
 
-        private bool checkIfWorksheetContaisAnyData() {
+        private bool checkIfWorksheetContainsAnyData() {
             bool res = true;
 
             object objActiveSheet = null;
@@ -128,7 +128,7 @@ namespace AddinExpress.AddIns.xlQuickTools {
                     ExcelApp.EnableEvents = true;
                 }
             } catch (Exception ex) {
-                AddinManager.Logger.AddException("CheckIfWorksheetContaisAnyData", ex);
+                AddinManager.Logger.AddException("CheckIfWorksheetContainsAnyData", ex);
             } finally {
                 if (objActiveSheet != null) Marshal.ReleaseComObject(objActiveSheet);
                 objActiveSheet = null;
@@ -165,13 +165,13 @@ namespace AddinExpress.AddIns.xlQuickTools {
         }
 
         private bool hasFormulaCells(Excel.Range range) {
-            object oSpecialCells;
+            object oHasFormula;
 
             if (range.IsSingleCellRange()) {
-                oSpecialCells = range.HasFormula;
+                oHasFormula = range.HasFormula;
 
-                if (oSpecialCells != null) {
-                    if (oSpecialCells == DBNull.Value || Convert.ToBoolean(oSpecialCells)) {
+                if (oHasFormula != null) {
+                    if (oHasFormula == DBNull.Value || Convert.ToBoolean(oHasFormula)) {
                         return true;
                     }
                 }
@@ -354,7 +354,7 @@ namespace AddinExpress.AddIns.xlQuickTools {
 
             object excelSelection = null;
             object activeSheet = null;
-            object hostObj = null;
+            object listObj = null;
             Excel.Range intersection = null;
             Excel.Range rangeToDelete = null;
             Excel.Range refRange = null;
@@ -378,9 +378,9 @@ namespace AddinExpress.AddIns.xlQuickTools {
                 if (excelSelection != null && excelSelection is Excel.Range) {
                     if ((activeSheet != null) && activeSheet.IsWorksheet()) {
                         if ((excelSelection as Excel.Range).HasListObject()) {
-                            hostObj = (excelSelection as Excel.Range).GetListObject();
-                            if (hostObj.GetListRowsCount() > 0) {
-                                intersection = hostObj.Get_DataBodyRange();
+                            listObj = (excelSelection as Excel.Range).GetListObject();
+                            if (listObj.GetListRowsCount() > 0) {
+                                intersection = listObj.Get_DataBodyRange();
                                 hasTable = true;
                             }
                         }
@@ -441,7 +441,7 @@ namespace AddinExpress.AddIns.xlQuickTools {
                                 intersectionColumns = null;
                             }
 
-                            ProgressForm.DialogExecuteThread(this.deleteBlankWithProgress, useThreadProgressionForm, new object[] { excelSelection, intersection, deleteType, singleCellRange, hasTable, hostObj }, productNameQuickTools);
+                            ProgressForm.DialogExecuteThread(this.deleteBlankWithProgress, useThreadProgressionForm, new object[] { excelSelection, intersection, deleteType, singleCellRange, hasTable, listObj }, productNameQuickTools);
                         }
                     }
                 }
@@ -456,8 +456,8 @@ namespace AddinExpress.AddIns.xlQuickTools {
                 intersection = null;
                 if (activeSheet != null) Marshal.ReleaseComObject(activeSheet);
                 activeSheet = null;
-                if (hostObj != null) Marshal.ReleaseComObject(hostObj);
-                hostObj = null;
+                if (listObj != null) Marshal.ReleaseComObject(listObj);
+                listObj = null;
                 if (rangeToDelete != null) Marshal.ReleaseComObject(rangeToDelete);
                 rangeToDelete = null;
                 if (refRange != null) Marshal.ReleaseComObject(refRange);
@@ -511,7 +511,7 @@ namespace AddinExpress.AddIns.xlQuickTools {
                             Excel.Range rangeBase = null;
                             Excel.Range rangeAdd = null;
                             Excel.Range entireRange = null;
-                            Excel.Range RInt = null;
+                            Excel.Range rangeIntersect = null;
 
                             try {
                                 objRange = objRanges.GetType().InvokeMember("Item", System.Reflection.BindingFlags.GetProperty, null, objRanges, new object[] { i });
@@ -519,8 +519,8 @@ namespace AddinExpress.AddIns.xlQuickTools {
                                     rangeBase = objRange.GetType().InvokeMember("Range", System.Reflection.BindingFlags.GetProperty, null, objRange, null) as Excel.Range;
                                     if (rangeBase != null) {
                                         if (!singleCellRange) {
-                                            RInt = ExcelApp.Intersect(excelSelection as Excel.Range, rangeBase, Type.Missing, Type.Missing, Type.Missing);
-                                            if (RInt == null) continue;
+                                            rangeIntersect = ExcelApp.Intersect(excelSelection as Excel.Range, rangeBase, Type.Missing, Type.Missing, Type.Missing);
+                                            if (rangeIntersect == null) continue;
                                         }
 
                                         if (deleteType == DeleteTypes.Columns) {
@@ -556,8 +556,8 @@ namespace AddinExpress.AddIns.xlQuickTools {
                                 rangeAdd = null;
                                 if (entireRange != null) Marshal.ReleaseComObject(entireRange);
                                 entireRange = null;
-                                if (RInt != null) Marshal.ReleaseComObject(RInt);
-                                RInt = null;
+                                if (rangeIntersect != null) Marshal.ReleaseComObject(rangeIntersect);
+                                rangeIntersect = null;
                             }
                         }
                     }
@@ -569,7 +569,7 @@ namespace AddinExpress.AddIns.xlQuickTools {
                     }
 
                     if (xlRange != null) {
-                        List<Excel.Range> columnsToDelete = new List<Excel.Range>();
+                        List<Excel.Range> rangesToDelete = new List<Excel.Range>();
 
                         int iCount = 0;
 
@@ -583,45 +583,45 @@ namespace AddinExpress.AddIns.xlQuickTools {
                                 progressArgs.UpdatePosition(i);
                             }
 
-                            Excel.Range xlColumn = null;
-                            Excel.Range xlEntireColumn = null;
+                            Excel.Range xlItem = null;
+                            Excel.Range xlEntireRange = null;
                             bool added = false;
                             try {
-                                xlColumn = xlRange[i, Type.Missing] as Excel.Range;
-                                if (xlColumn != null) {
+                                xlItem = xlRange[i, Type.Missing] as Excel.Range;
+                                if (xlItem != null) {
                                     if (deleteType == DeleteTypes.Columns) {
-                                        xlEntireColumn = xlColumn.EntireColumn;
+                                        xlEntireRange = xlItem.EntireColumn;
                                     } else if (deleteType == DeleteTypes.Rows) {
-                                        xlEntireColumn = xlColumn.EntireRow;
+                                        xlEntireRange = xlItem.EntireRow;
                                     }
 
-                                    if (xlEntireColumn != null) {
-                                        if ((bool)xlEntireColumn.Hidden == true) continue;
+                                    if (xlEntireRange != null) {
+                                        if ((bool)xlEntireRange.Hidden == true) continue;
 
-                                        if (isEmptyRange(xlEntireColumn)) {
-                                            columnsToDelete.Add(xlEntireColumn);
+                                        if (isEmptyRange(xlEntireRange)) {
+                                            rangesToDelete.Add(xlEntireRange);
                                             added = true;
                                         }
                                     }
                                 }
                             } finally {
-                                if ((!added) && (xlEntireColumn != null)) Marshal.ReleaseComObject(xlEntireColumn);
-                                xlEntireColumn = null;
-                                if (xlColumn != null) Marshal.ReleaseComObject(xlColumn);
-                                xlColumn = null;
+                                if ((!added) && (xlEntireRange != null)) Marshal.ReleaseComObject(xlEntireRange);
+                                xlEntireRange = null;
+                                if (xlItem != null) Marshal.ReleaseComObject(xlItem);
+                                xlItem = null;
                             }
                         }
 
-                        for (int i = 0; i < columnsToDelete.Count; i++) {
-                            if (columnsToDelete[i] != null) {
-                                columnsToDelete[i].Delete(Type.Missing);
-                                Marshal.ReleaseComObject(columnsToDelete[i]);
-                                columnsToDelete[i] = null;
+                        for (int i = 0; i < rangesToDelete.Count; i++) {
+                            if (rangesToDelete[i] != null) {
+                                rangesToDelete[i].Delete(Type.Missing);
+                                Marshal.ReleaseComObject(rangesToDelete[i]);
+                                rangesToDelete[i] = null;
                             }
                         }
 
-                        resultsCount = columnsToDelete.Count;
-                        columnsToDelete.Clear();
+                        resultsCount = rangesToDelete.Count;
+                        rangesToDelete.Clear();
                     }
                 }
             } catch (Exception ex) {

@@ -20,8 +20,8 @@ namespace AddinExpress.AddIns.xlQuickTools
     public class FilterByModule : IxneNexModule
     {
         private bool filterEnabledBefore;
-        private const int xlAutoFilterOperator = 7;
-        private const int xlAutoFilterOperatorOr = 2;
+        private const int xlFilterValues = 7;
+        private const int xlOr = 2;
 
         private string productNameQuickTools
         {
@@ -152,7 +152,7 @@ namespace AddinExpress.AddIns.xlQuickTools
         private void setAutoFilter(object rng, int columnIndex, object[] criteria)
         {
             rng.GetType().InvokeMember("AutoFilter", BindingFlags.InvokeMethod,
-                null, rng, new object[] { columnIndex, criteria, xlAutoFilterOperator, Type.Missing, true });
+                null, rng, new object[] { columnIndex, criteria, xlFilterValues, Type.Missing, true });
         }
 
         private class FilterColumn
@@ -256,7 +256,7 @@ namespace AddinExpress.AddIns.xlQuickTools
                 Range columns = null;
                 try
                 {
-                    area = excelAreas[i] as Range;
+                    area = excelAreas[i];
                     if (area != null)
                     {
                         columns = area.Columns;
@@ -267,7 +267,7 @@ namespace AddinExpress.AddIns.xlQuickTools
                         for (int j = 1; j <= colsCount; j++)
                         {
                             Range column = null;
-                            object formatConditions = null;
+                            object listObj = null;
                             Range listObjAreaRange = null;
                             Range currentRegion = null;
                             Range cells = null;
@@ -279,11 +279,11 @@ namespace AddinExpress.AddIns.xlQuickTools
                                 {
                                     if (adxRangeUtils.HasListObject(column))
                                     {
-                                        formatConditions = adxRangeUtils.GetListObject(column);
+                                        listObj = adxRangeUtils.GetListObject(column);
 
-                                        if (formatConditions != null)
+                                        if (listObj != null)
                                         {
-                                            listObjAreaRange = adxListObjectUtils.Get_Range(formatConditions);
+                                            listObjAreaRange = adxListObjectUtils.Get_Range(listObj);
                                         }
                                         else
                                         {
@@ -346,10 +346,10 @@ namespace AddinExpress.AddIns.xlQuickTools
                             {
                                 if (column != null) Marshal.ReleaseComObject(column);
                                 column = null;
-                                if (formatConditions != null) Marshal.ReleaseComObject(formatConditions);
-                                formatConditions = null;
+                                if (listObj != null) Marshal.ReleaseComObject(listObj);
+                                listObj = null;
                                 if (cells != null) Marshal.ReleaseComObject(cells);
-                                column = null;
+                                cells = null;
                             }
                         }
                     }
@@ -425,7 +425,7 @@ namespace AddinExpress.AddIns.xlQuickTools
 
         private bool isAloneRange(Range aRange)
         {
-            bool badSelection = false;
+            bool emptyRow = false;
 
             if (adxRangeUtils.HasListObject(aRange))
             {
@@ -433,9 +433,9 @@ namespace AddinExpress.AddIns.xlQuickTools
             }
 
             bool emptyColumn = adxRangeUtils.IsEmptyValuesRange(aRange.EntireColumn);
-            badSelection = adxRangeUtils.IsEmptyValuesRange(aRange.EntireRow);
+            emptyRow = adxRangeUtils.IsEmptyValuesRange(aRange.EntireRow);
 
-            if (emptyColumn | badSelection)
+            if (emptyColumn | emptyRow)
             {
                 return true;
             }

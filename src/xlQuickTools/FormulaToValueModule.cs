@@ -189,7 +189,7 @@ namespace AddinExpress.AddIns.xlQuickTools
                                 excelAreas = intersect.Areas;
                                 int count = excelAreas.Count;
 
-                                AddinExpress.AddIns.Templates.ProgressForm.DialogExecuteThread(new ProgressMethod(this.transformAreas), count > 20, excelAreas, productNameQuickTools);
+                                AddinExpress.AddIns.Templates.ProgressForm.DialogExecuteThread(new ProgressMethod(this.transformAreas), count > Consts.ShowProgressAreasCount, excelAreas, productNameQuickTools);
 
                                 (selection as Range).Select();
                             }

@@ -133,7 +133,7 @@ namespace AddinExpress.AddIns.xlQuickTools
             OpenFileDialog fileDialog = new OpenFileDialog();
 
             fileDialog.Multiselect = false;
-            fileDialog.Filter = "Picture Files|*.BMP;*.JPG;*.GIF;*.PNG";
+            fileDialog.Filter = Consts.OpenImageFilter;
             fileDialog.Title = ui.OpenImageCaption;
 
             if (fileDialog.ShowDialog() == DialogResult.OK)
