@@ -34,8 +34,7 @@ namespace AddinExpress.AddIns.xlQuickTools
 
                         if (data.GetDataPresent(format))
                         {
-                            object dataObject = data.GetData(format);
-                            clipboardData.Add(format, dataObject);
+                            clipboardData.Add(format, data.GetData(format));
                         }
                     }
                     catch (Exception ex)
@@ -62,8 +61,7 @@ namespace AddinExpress.AddIns.xlQuickTools
                     {
                         foreach (string format in clipboardData.Keys)
                         {
-                            object dataObject = clipboardData[format];
-                            data.SetData(format, dataObject);
+                            data.SetData(format, clipboardData[format]);
                         }
                     }
                     catch (Exception ex)

@@ -140,11 +140,9 @@ namespace AddinExpress.AddIns.xlQuickTools
     {
       get
       {
-        int t = 0;
+        int selectedIndex = rdOperation.SelectedItemIndex;
 
-        t = (rdOperation as ADXRibbonCustomDropDown).SelectedItemIndex;
-
-        switch (t)
+        switch (selectedIndex)
         {
           case 0:
             return RangeOperationTypes.Plus;
@@ -171,7 +169,7 @@ namespace AddinExpress.AddIns.xlQuickTools
     {
       get
       {
-        return (this.reValue as ADXRibbonCustomComboBox).Text;
+        return this.reValue.Text;
       }
     }
 
@@ -232,14 +230,14 @@ namespace AddinExpress.AddIns.xlQuickTools
         if (!checkRibbonValue(text))
         {
           Messages.ShowWarning(AddinImages.calculate, Localization.messages.TextNoNumeric, productNameQuickTools);
-          (this.reValue as ADXRibbonCustomComboBox).Text = latestReValueText;
+          this.reValue.Text = latestReValueText;
         }
         else
         {
           checkRibbonOperation(text);
         }
 
-        latestReValueText = (this.reValue as ADXRibbonCustomComboBox).Text;
+        latestReValueText = this.reValue.Text;
       }
       base.OnRibbonControlChange(sender, Control, text);
     }
@@ -305,7 +303,7 @@ namespace AddinExpress.AddIns.xlQuickTools
         decimal v;
         if (Decimal.TryParse(text, out v) && v < 0)
         {
-          (this.reValue as ADXRibbonCustomComboBox).Text = (v * (-1)).ToString(); ;
+          this.reValue.Text = (v * (-1)).ToString();
         }
       }
     }
@@ -358,7 +356,7 @@ namespace AddinExpress.AddIns.xlQuickTools
 
     private string getRecentItemString(RecentItem item)
     {
-      return String.Empty + operationTypeToString(item.OperationType) + " " + item.Value.ToString();
+      return operationTypeToString(item.OperationType) + " " + item.Value.ToString();
     }
 
     private void setRecentItemsVisibility()
@@ -367,7 +365,7 @@ namespace AddinExpress.AddIns.xlQuickTools
       {
         for (int i = 1; i <= 10; i++)
         {
-          ADXRibbonButton rbControl = this.GetType().InvokeMember("rbRecentlyUsed" + i.ToString(), BindingFlags.GetProperty, null, (object)this, null) as ADXRibbonButton;
+          ADXRibbonButton rbControl = this.GetType().InvokeMember("rbRecentlyUsed" + i.ToString(), BindingFlags.GetProperty, null, this, null) as ADXRibbonButton;
           if (rbControl != null)
           {
             string caption = "";
@@ -390,7 +388,7 @@ namespace AddinExpress.AddIns.xlQuickTools
       {
         for (int i = 1; i <= 10; i++)
         {
-          ADXCommandBarButton cbControl = this.GetType().InvokeMember("cbRecentlyUsed" + i.ToString(), BindingFlags.GetProperty, null, (object)this, null) as ADXCommandBarButton;
+          ADXCommandBarButton cbControl = this.GetType().InvokeMember("cbRecentlyUsed" + i.ToString(), BindingFlags.GetProperty, null, this, null) as ADXCommandBarButton;
           if (cbControl != null)
           {
             string caption = "";
@@ -430,14 +428,14 @@ namespace AddinExpress.AddIns.xlQuickTools
       if (itemIndex > RecentItems.Count || RecentItems.Count == 0)
         return;
 
-      (reValue as ADXRibbonCustomComboBox).Text = RecentItems[itemIndex].Value.ToString();
-      (rdOperation as ADXRibbonCustomDropDown).SelectedItemIndex = getItemIndexFromType(RecentItems[itemIndex].OperationType);
+      reValue.Text = RecentItems[itemIndex].Value.ToString();
+      rdOperation.SelectedItemIndex = getItemIndexFromType(RecentItems[itemIndex].OperationType);
     }
 
     private double getDoubleValue(object val)
     {
-      string decimalSegment = System.Threading.Thread.CurrentThread.CurrentCulture.NumberFormat.CurrencyDecimalSeparator;
-      return Convert.ToDouble(val.ToString().Replace(".", decimalSegment).Replace(",", decimalSegment));
+      string decimalSeparator = System.Threading.Thread.CurrentThread.CurrentCulture.NumberFormat.CurrencyDecimalSeparator;
+      return Convert.ToDouble(val.ToString().Replace(".", decimalSeparator).Replace(",", decimalSeparator));
     }
 
     private void doOperation()
@@ -525,7 +523,7 @@ namespace AddinExpress.AddIns.xlQuickTools
 
           value = getDoubleValue(value);
           object[] data = new object[] { selectionAreas, operation, value };
-          ProgressForm.DialogExecuteThread(new ProgressMethod(transformAreas), cnt > 20, (object)data, productNameQuickTools);
+          ProgressForm.DialogExecuteThread(new ProgressMethod(transformAreas), cnt > Consts.ShowProgressAreasCount, data, productNameQuickTools);
 
           if (lockedCellsCount > 0)
           {
@@ -628,24 +626,24 @@ namespace AddinExpress.AddIns.xlQuickTools
                           continue;
                         }
 
-                        object cellExpected = currCell.GetType().InvokeMember("Formula", BindingFlags.GetProperty, null, (object)currCell, null, adxExcelUtils.EnUsCulture);
-                        object cellReal = currCell.GetType().InvokeMember("Value", BindingFlags.GetProperty, null, (object)currCell, null, adxExcelUtils.EnUsCulture);
+                        object cellFormula = currCell.GetType().InvokeMember("Formula", BindingFlags.GetProperty, null, currCell, null, adxExcelUtils.EnUsCulture);
+                        object cellValue = currCell.GetType().InvokeMember("Value", BindingFlags.GetProperty, null, currCell, null, adxExcelUtils.EnUsCulture);
 
                         if ((bool)currCell.HasFormula)
                         {
-                          if (cellReal is int || cellReal is string)
+                          if (cellValue is int || cellValue is string)
                             continue;
 
-                          var f = getFormulaWithOperation(cellExpected, op, val);
-                          currCell.GetType().InvokeMember("Formula", BindingFlags.SetProperty, null, (object)currCell, new object[] { f }, adxExcelUtils.EnUsCulture);
+                          var f = getFormulaWithOperation(cellFormula, op, val);
+                          currCell.GetType().InvokeMember("Formula", BindingFlags.SetProperty, null, currCell, new object[] { f }, adxExcelUtils.EnUsCulture);
                         }
                         else
                         {
-                          if (cellReal is int || cellReal is string)
+                          if (cellValue is int || cellValue is string)
                             continue;
 
-                          var v = getValueWithOperation(cellReal, op, val);
-                          currCell.GetType().InvokeMember("Value", BindingFlags.SetProperty, null, (object)currCell, new object[] { v }, adxExcelUtils.EnUsCulture);
+                          var v = getValueWithOperation(cellValue, op, val);
+                          currCell.GetType().InvokeMember("Value", BindingFlags.SetProperty, null, currCell, new object[] { v }, adxExcelUtils.EnUsCulture);
                         }
                       }
                     }
@@ -694,7 +692,7 @@ namespace AddinExpress.AddIns.xlQuickTools
       AddinManager.ShowMarketingNoticeIfNeeded();
     }
 
-    private string addHooksToFormula(string formula)
+    private string addParenthesesToFormula(string formula)
     {
       int pos = formula.IndexOf("=");
       return formula.Insert(pos + 1, "(") + ")";
@@ -728,15 +726,15 @@ namespace AddinExpress.AddIns.xlQuickTools
         case RangeOperationTypes.Minus:
           return formula.ToString() + operationTypeToString(operation) + Convert.ToString(value, adxExcelUtils.EnUsCulture);
         case RangeOperationTypes.Multiply:
-          return addHooksToFormula(formula.ToString()) + "*" + Convert.ToString(value, adxExcelUtils.EnUsCulture);
+          return addParenthesesToFormula(formula.ToString()) + "*" + Convert.ToString(value, adxExcelUtils.EnUsCulture);
         case RangeOperationTypes.Divide:
-          return addHooksToFormula(formula.ToString()) + "/" + Convert.ToString(value, adxExcelUtils.EnUsCulture);
+          return addParenthesesToFormula(formula.ToString()) + "/" + Convert.ToString(value, adxExcelUtils.EnUsCulture);
         case RangeOperationTypes.Percent:
-          return addHooksToFormula(formula.ToString()) + "*" + getPercentValue(operation, value).ToString(adxExcelUtils.EnUsCulture);
+          return addParenthesesToFormula(formula.ToString()) + "*" + getPercentValue(operation, value).ToString(adxExcelUtils.EnUsCulture);
         case RangeOperationTypes.PlusPercent:
-          return addHooksToFormula(formula.ToString()) + "*" + getPercentValue(operation, value).ToString(adxExcelUtils.EnUsCulture);
+          return addParenthesesToFormula(formula.ToString()) + "*" + getPercentValue(operation, value).ToString(adxExcelUtils.EnUsCulture);
         case RangeOperationTypes.MinusPercent:
-          return addHooksToFormula(formula.ToString()) + "*" + getPercentValue(operation, value).ToString(adxExcelUtils.EnUsCulture);
+          return addParenthesesToFormula(formula.ToString()) + "*" + getPercentValue(operation, value).ToString(adxExcelUtils.EnUsCulture);
         default:
           return String.Empty;
       }

@@ -17,7 +17,7 @@ namespace AddinExpress.AddIns.xlQuickTools
     {
         #region String consts
 
-        private string resotredRangeAddress = string.Empty;
+        private string savedRangeAddress = string.Empty;
 
         #endregion
 
@@ -89,9 +89,9 @@ namespace AddinExpress.AddIns.xlQuickTools
             {
                 Reg.TheSameSelection = pressed;
 
-                var showInformationMessage = Reg.TheSameSelectionInformationMessage;
+                var doNotShowAgain = Reg.TheSameSelectionInformationMessage;
 
-                if (pressed && !showInformationMessage)
+                if (pressed && !doNotShowAgain)
                 {
                     Messages.ShowInformation(
                         AddinImages.sync_selection_all_16_64,
@@ -99,9 +99,9 @@ namespace AddinExpress.AddIns.xlQuickTools
                         Localization.ui.rbUseTheSameSelection,
                         MessageBoxButtons.OK,
                         AddinExpress.AddIns.Templates.Localization.ui.DoNotShowThisMessageAgain,
-                        ref showInformationMessage);
+                        ref doNotShowAgain);
 
-                    Reg.TheSameSelectionInformationMessage = showInformationMessage;
+                    Reg.TheSameSelectionInformationMessage = doNotShowAgain;
 
                     new AdxThreadInfoCheck(true).Execute(Consts.GetThreadInfoProperties(),
                         AdxThreadInfoCheck.DialogueMode.Timer,
@@ -159,7 +159,7 @@ namespace AddinExpress.AddIns.xlQuickTools
 
                 if (excelSelection != null && excelSelection is Excel.Range)
                 {
-                    resotredRangeAddress = getRangeAddress(excelSelection);
+                    savedRangeAddress = getRangeAddress(excelSelection);
                 }
             }
             catch (Exception ex)
@@ -185,7 +185,7 @@ namespace AddinExpress.AddIns.xlQuickTools
 
             AddinManager.Logger.AddMessage(" #### TheSameSelectionModule.RestoreSelection");
 
-            if (resotredRangeAddress == string.Empty)
+            if (savedRangeAddress == string.Empty)
             {
                 return;
             }
@@ -193,7 +193,7 @@ namespace AddinExpress.AddIns.xlQuickTools
             Excel.Range r = null;
             try
             {
-                r = adxRangeUtils.RangeByAddressLocal(resotredRangeAddress);
+                r = adxRangeUtils.RangeByAddressLocal(savedRangeAddress);
 
                 if (r != null)
                 {
