@@ -7,9 +7,9 @@ namespace AddinExpress.AddIns.xlQuickTools
     {
         private string[] colorRange = { "Blue","Green", "DarkOrchid", "Maroon", "LimeGreen", "OrangeRed", "MediumVioletRed"};
 
-        private const string element = "=-+*/()<>^,%;& ";
+        private const string keySymbols = "=-+*/()<>^,%;& ";
         private string indentation = "        ";
-        private int count = 20;
+        private int maxLines = 20;
 
         public string TransformedFormula(string A1, string RC, out int line)
         {
@@ -21,7 +21,7 @@ namespace AddinExpress.AddIns.xlQuickTools
 
             int colorIndex = 0;            
             int lineCounter = 1;
-            int tempResult = 0;
+            int lineLength = 0;
 
             int position1 = 0;
             int position2 = 0;
@@ -35,16 +35,16 @@ namespace AddinExpress.AddIns.xlQuickTools
 
                     if (tempA1 == tempRC)
                     {
-                        if ((tempResult + tempA1.Length) <= 150)
+                        if ((lineLength + tempA1.Length) <= 150)
                         {
                             modifiedString += tempA1;
-                            tempResult += tempA1.Length;
+                            lineLength += tempA1.Length;
                         }
                         else
                         {
-                            while (lineCounter <= count)
+                            while (lineCounter <= maxLines)
                             {
-                                if (lineCounter == count)
+                                if (lineCounter == maxLines)
                                 {
                                     line = lineCounter;
                                     return modifiedString += ". . .";
@@ -55,7 +55,7 @@ namespace AddinExpress.AddIns.xlQuickTools
                                     {
                                         modifiedString += Environment.NewLine + indentation + tempA1;
                                         lineCounter++;
-                                        tempResult = tempA1.Length;
+                                        lineLength = tempA1.Length;
                                         break;
                                     }
                                     else
@@ -63,7 +63,7 @@ namespace AddinExpress.AddIns.xlQuickTools
                                         modifiedString += Environment.NewLine + indentation + tempA1.Substring(0, 150);
                                         tempA1 = tempA1.Remove(0, 150);
                                         lineCounter++;
-                                        tempResult = tempA1.Length;
+                                        lineLength = tempA1.Length;
 
                                         if (tempA1.Length == 0)
                                             break;
@@ -74,14 +74,14 @@ namespace AddinExpress.AddIns.xlQuickTools
                     }// End of when A1 range is equel RC range
                     else if (tempA1.Length == 1)
                     {
-                        if ((tempResult + tempA1.Length) <= 150)
+                        if ((lineLength + tempA1.Length) <= 150)
                         {
                             modifiedString += "<color=\"" + colorRange[colorIndex] + "\">" + tempA1 + "</color>";
-                            tempResult += tempA1.Length;
+                            lineLength += tempA1.Length;
                         }
                         else
                         {
-                            if (lineCounter == count)
+                            if (lineCounter == maxLines)
                             {
                                 line = lineCounter;
                                 return modifiedString += ". . .";
@@ -90,7 +90,7 @@ namespace AddinExpress.AddIns.xlQuickTools
                             {
                                 modifiedString += Environment.NewLine + indentation + "<color=\"" + colorRange[colorIndex] + "\">" + tempA1 + "</color>";
                                 lineCounter++;
-                                tempResult = tempA1.Length;
+                                lineLength = tempA1.Length;
                             }
 
                         }
@@ -99,14 +99,14 @@ namespace AddinExpress.AddIns.xlQuickTools
                     }
                     else
                     {
-                        if ((tempResult + tempA1.Length) <= 150)
+                        if ((lineLength + tempA1.Length) <= 150)
                         {
                             modifiedString += "<color=\"" + colorRange[colorIndex] + "\">" + tempA1.Substring(0, tempA1.Length - 1) + "</color>" + tempA1.Substring(tempA1.Length - 1);
-                            tempResult += tempA1.Length;
+                            lineLength += tempA1.Length;
                         }
                         else
                         {
-                            if (lineCounter == count)
+                            if (lineCounter == maxLines)
                             {
                                 line = lineCounter;
                                 return modifiedString += ". . .";
@@ -115,7 +115,7 @@ namespace AddinExpress.AddIns.xlQuickTools
                             {
                                 modifiedString += Environment.NewLine + indentation + "<color=\"" + colorRange[colorIndex] + "\">" + tempA1.Substring(0, tempA1.Length - 1) + "</color>" + tempA1.Substring(tempA1.Length - 1);
                                 lineCounter++;
-                                tempResult = tempA1.Length;
+                                lineLength = tempA1.Length;
                             }
                         }
 
@@ -139,15 +139,15 @@ namespace AddinExpress.AddIns.xlQuickTools
 
                     if (tempA1 == tempRC)
                     {
-                        if ((tempResult + tempA1.Length) <= 150)
+                        if ((lineLength + tempA1.Length) <= 150)
                         {
                             modifiedString += tempA1;
                         }
                         else
                         {
-                            while (lineCounter <= count)
+                            while (lineCounter <= maxLines)
                             {
-                                if (lineCounter == count)
+                                if (lineCounter == maxLines)
                                 {
                                     modifiedString += ". . .";
                                     break;
@@ -173,9 +173,9 @@ namespace AddinExpress.AddIns.xlQuickTools
                             }
                         }
                     }// End of when A1 range is equel RC range
-                    else if ((tempResult + tempA1.Length) <= 150)
+                    else if ((lineLength + tempA1.Length) <= 150)
                         modifiedString += "<color=\"" + colorRange[colorIndex] + "\">" + tempA1 + "</color>";
-                    else if (lineCounter == count)
+                    else if (lineCounter == maxLines)
                         modifiedString += ". . .";
                     else
                     {
@@ -190,14 +190,14 @@ namespace AddinExpress.AddIns.xlQuickTools
                 {
                     tempA1 = A1.Substring(position1, indexA1[k] - position1);
 
-                    if ((tempResult + tempA1.Length) <= 150)
+                    if ((lineLength + tempA1.Length) <= 150)
                     {
                         modifiedString += tempA1;
-                        tempResult += tempA1.Length;
+                        lineLength += tempA1.Length;
                     }
                     else
                     {
-                        if (lineCounter == count)
+                        if (lineCounter == maxLines)
                         {
                             line = lineCounter;
                             return modifiedString += ". . .";
@@ -206,7 +206,7 @@ namespace AddinExpress.AddIns.xlQuickTools
                         {
                             modifiedString += Environment.NewLine + indentation + tempA1;
                             lineCounter++;
-                            tempResult = tempA1.Length;
+                            lineLength = tempA1.Length;
                         }
                     }
 
@@ -219,9 +219,9 @@ namespace AddinExpress.AddIns.xlQuickTools
 
                     tempA1 = A1.Substring(i1, (A1.Length - i1));
 
-                    if ((tempResult + tempA1.Length) <= 150)
+                    if ((lineLength + tempA1.Length) <= 150)
                         modifiedString += tempA1;
-                    else if (lineCounter == count)
+                    else if (lineCounter == maxLines)
                         modifiedString += ". . .";
                     else
                     {
@@ -240,12 +240,12 @@ namespace AddinExpress.AddIns.xlQuickTools
             int[] indexSymbols = new int[0];
             int j = 0;
 
-            for (int i = 0; i < element.Length; i++)
+            for (int i = 0; i < keySymbols.Length; i++)
             {
-                if (searchString.IndexOf(element[i]) > -1)
+                if (searchString.IndexOf(keySymbols[i]) > -1)
                 {
                     Array.Resize(ref indexSymbols, j + 1);
-                    indexSymbols[j] = (searchString.IndexOf(element[i].ToString()) + 1);
+                    indexSymbols[j] = (searchString.IndexOf(keySymbols[i].ToString()) + 1);
                     j++;
                 }
             }
@@ -263,15 +263,15 @@ namespace AddinExpress.AddIns.xlQuickTools
             int[] indexSymbols = new int[0];
             int j = 0;
 
-            for (int i = 0; i < element.Length; i++)
+            for (int i = 0; i < keySymbols.Length; i++)
             {
                 int n = 0;
 
-                while (searchString.IndexOf(element[i], n) > -1)
+                while (searchString.IndexOf(keySymbols[i], n) > -1)
                 {
-                    n = (searchString.IndexOf(element[i], n) + 1);
+                    n = (searchString.IndexOf(keySymbols[i], n) + 1);
                     if (n != 1)
-                        if (element[i].ToString() == "-" && searchString.Substring(n - 2, 1) == "[")
+                        if (keySymbols[i].ToString() == "-" && searchString.Substring(n - 2, 1) == "[")
                             continue;
 
                     Array.Resize(ref indexSymbols, j + 1);
@@ -288,36 +288,36 @@ namespace AddinExpress.AddIns.xlQuickTools
 
         public string DoFromStringLines(string Value, out int Line)
         {
-            string _fromStringLines = string.Empty;
-            int zakl = 1;
+            string result = string.Empty;
+            int lineCount = 1;
             if (Value.Length > 150)
             {
-                _fromStringLines = Value.Substring(0, 150);
+                result = Value.Substring(0, 150);
                 Value = Value.Remove(0, 150);
 
-                while (Value.Length >= 150 & zakl < 7)
+                while (Value.Length >= 150 & lineCount < 7)
                 {
-                    _fromStringLines += Environment.NewLine + indentation + Value.Substring(0, 150);
+                    result += Environment.NewLine + indentation + Value.Substring(0, 150);
                     Value = Value.Remove(0, 150);
-                    zakl++;
+                    lineCount++;
                 }
 
                 if (Value.Length > 0)
                 {
-                    if (zakl == 7)
-                        _fromStringLines += ". . .";
+                    if (lineCount == 7)
+                        result += ". . .";
                     else
                     {
-                        _fromStringLines += Environment.NewLine + indentation + Value;
-                        zakl++;
+                        result += Environment.NewLine + indentation + Value;
+                        lineCount++;
                     }
                 }
             }
             else
-                _fromStringLines = Value;
+                result = Value;
 
-            Line = zakl;
-            return _fromStringLines;
+            Line = lineCount;
+            return result;
         }
 
     }

@@ -46,11 +46,11 @@ namespace AddinExpress.AddIns.xlQuickTools
             Rectangle rectSrc = FormulaTrackerResourcesManager.GetSkinPart(FormulaTrackerSkinParts.TopLeft);
             // The top-left corner is anchored at Bounds' origin at the source's natural size. Its
             // Bottom and Right anchor the left edge and top edge.
-            Rectangle rectDest = new Rectangle(Bounds.X, Bounds.Y, rectSrc.Width, rectSrc.Height);
+            Rectangle rectTopLeft = new Rectangle(Bounds.X, Bounds.Y, rectSrc.Width, rectSrc.Height);
 
             g.DrawImage(
                 FormulaTrackerResourcesManager.GetSkinBmp(Skin),
-                rectDest,
+                rectTopLeft,
                 rectSrc,
                 GraphicsUnit.Pixel
             );
@@ -71,8 +71,8 @@ namespace AddinExpress.AddIns.xlQuickTools
             rectSrc = FormulaTrackerResourcesManager.GetSkinPart(FormulaTrackerSkinParts.CenterLeft);
             // The 1-pixel-high source strip is stretched to fill the height between the two left
             // corners.
-            Rectangle rectCenterLeft = new Rectangle(Bounds.X, rectDest.Bottom,
-                rectSrc.Width, Bounds.Height - rectDest.Height - rectBottomLeft.Height);
+            Rectangle rectCenterLeft = new Rectangle(Bounds.X, rectTopLeft.Bottom,
+                rectSrc.Width, Bounds.Height - rectTopLeft.Height - rectBottomLeft.Height);
 
             g.DrawImage(
                 FormulaTrackerResourcesManager.GetSkinBmp(Skin),
@@ -120,8 +120,8 @@ namespace AddinExpress.AddIns.xlQuickTools
             rectSrc = FormulaTrackerResourcesManager.GetSkinPart(FormulaTrackerSkinParts.TopCenter);
             // The top edge is stretched from the top-left corner's right side to the start of the
             // top-right corner.
-            Rectangle rectTopCenter = new Rectangle(rectDest.Right, Bounds.Y,
-                Bounds.Width - rectDest.Width - rectTopRight.Width, rectSrc.Height);
+            Rectangle rectTopCenter = new Rectangle(rectTopLeft.Right, Bounds.Y,
+                Bounds.Width - rectTopLeft.Width - rectTopRight.Width, rectSrc.Height);
 
             g.DrawImage(
                 FormulaTrackerResourcesManager.GetSkinBmp(Skin),

@@ -122,7 +122,7 @@ namespace AddinExpress.AddIns.xlQuickTools
             base.OnAddinModuleAddinBeginShutdown(sender, e);
             // Tracking is disabled at shutdown so the hook and popup are released while Excel is
             // still running.
-            EnadleTracking(false);
+            EnableTracking(false);
         }
 
         public override void OnRibbonButtonClick(object sender, IRibbonControl control, bool pressed)
@@ -152,7 +152,7 @@ namespace AddinExpress.AddIns.xlQuickTools
                         cbUseTracker.State = ADXMsoButtonState.adxMsoButtonUp;
                         mbUseTracker.State = ADXMsoButtonState.adxMsoButtonUp;
                     }
-                    EnadleTracking(false);
+                    EnableTracking(false);
                 }
                 else
                 {
@@ -206,12 +206,12 @@ namespace AddinExpress.AddIns.xlQuickTools
             // The notice appears only when turning tracking on and only while Reg still allows it.
             if (pressed && Reg.TrackerInformationMessage)
             {
-                bool ShowInMainDir = false;
+                bool doNotShowAgain = false;
                 Messages.ShowInformation(Localization.messages.TrackerNotification, Localization.strings.ProductNameShort,
-                    System.Windows.Forms.MessageBoxButtons.OK, Templates.Localization.ui.DoNotShowThisMessageAgain, ref ShowInMainDir);
-                // Ticking the "do not show again" option sets ShowInMainDir to true, which stores
+                    System.Windows.Forms.MessageBoxButtons.OK, Templates.Localization.ui.DoNotShowThisMessageAgain, ref doNotShowAgain);
+                // Ticking the "do not show again" option sets doNotShowAgain to true, which stores
                 // false and suppresses the notice from then on.
-                Reg.TrackerInformationMessage = !ShowInMainDir;
+                Reg.TrackerInformationMessage = !doNotShowAgain;
             }
         }
 
@@ -270,14 +270,14 @@ namespace AddinExpress.AddIns.xlQuickTools
                 cbUseTracker.State = AddinExpress.MSO.ADXMsoButtonState.adxMsoButtonUp;
                 mbUseTracker.State = AddinExpress.MSO.ADXMsoButtonState.adxMsoButtonUp;
             }
-            EnadleTracking(APressed);
+            EnableTracking(APressed);
             // Reg is written only while the tab is visible, so a forced off caused by hiding does
             // not overwrite the user's saved choice.
             if(adxRibbonTab.Visible || tabShowing)
                 Reg.TrackerActivated = APressed;
         }
 
-        private void EnadleTracking(bool AEnabled)
+        private void EnableTracking(bool AEnabled)
         {
             if (AEnabled)
             {
@@ -286,7 +286,7 @@ namespace AddinExpress.AddIns.xlQuickTools
                 if (this.messageHook == null)
                 {
                     this.messageHook = new ADXMessageHook();
-                    this.messageHook.AdxMouseHover += new EventHandler(this.mouseHook_AdxMouseHover);
+                    this.messageHook.AdxMouseHover += new EventHandler(this.messageHook_AdxMouseHover);
                     this.messageHook.AdxHintVisibleChanging += new EventHandler(this.messageHook_AdxHintVisibleChanging);
                 }
                 this.frm = new fImportantPopup();
@@ -300,7 +300,7 @@ namespace AddinExpress.AddIns.xlQuickTools
                 {
                     // Removing with a new delegate works because delegates compare equal by target
                     // and method. The handlers are detached before Dispose so none run afterwards.
-                    this.messageHook.AdxMouseHover -= new EventHandler(this.mouseHook_AdxMouseHover);
+                    this.messageHook.AdxMouseHover -= new EventHandler(this.messageHook_AdxMouseHover);
                     this.messageHook.AdxHintVisibleChanging -= new EventHandler(this.messageHook_AdxHintVisibleChanging);
                     this.messageHook.Dispose();
                     this.messageHook = null;
@@ -339,7 +339,7 @@ namespace AddinExpress.AddIns.xlQuickTools
             catch {}
         }
 
-        private void mouseHook_AdxMouseHover(object sender, EventArgs e)
+        private void messageHook_AdxMouseHover(object sender, EventArgs e)
         {
             // The hover state also arrives as the sender, boxed as a bool.
             bool hovered = (bool)sender;

@@ -54,8 +54,7 @@ namespace AddinExpress.AddIns.xlQuickTools {
         /// </summary>
         public static Bitmap GetSkinBmp(FormulaTrackerSkins Skin)
         {
-            FormulaTrackerSkins skinTrackerSkins = Skin;
-            if (skinTrackerSkins == FormulaTrackerSkins.Black)
+            if (Skin == FormulaTrackerSkins.Black)
             {
                 return BlackSkinBmp;
             }
@@ -70,8 +69,7 @@ namespace AddinExpress.AddIns.xlQuickTools {
         /// </summary>
         public static Rectangle GetSkinPart(FormulaTrackerSkinParts Part)
         {
-            FormulaTrackerSkinParts partTrackerSkinParts = Part;
-            switch (partTrackerSkinParts)
+            switch (Part)
             {
                 case FormulaTrackerSkinParts.TopLeft:
                     return new Rectangle(0, 0, 13, 15);

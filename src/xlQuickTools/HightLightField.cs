@@ -49,8 +49,8 @@ namespace AddinExpress.AddIns.xlQuickTools
             get { return hintVisible; }
             set
             {
-                var arr = BitConverter.GetBytes(WinAPI.GetKeyState(WinAPI.VirtualKeyStates.VK_SHIFT));
-                value = value && (arr[1] > 0);
+                var shiftKeyState = BitConverter.GetBytes(WinAPI.GetKeyState(WinAPI.VirtualKeyStates.VK_SHIFT));
+                value = value && (shiftKeyState[1] > 0);
 
                 if (hintVisible != value && AdxHintVisibleChanging != null)
                     AdxHintVisibleChanging(value, null);
@@ -65,10 +65,10 @@ namespace AddinExpress.AddIns.xlQuickTools
 
         private bool isExcelWorkbookWindow(IntPtr hWnd)
         {
-            int tmp;
+            int classNameLength;
             System.Text.StringBuilder className = new System.Text.StringBuilder(100);
-            tmp = WinAPI.GetClassName(hWnd, className, className.Capacity);
-            return (tmp != 0 && (string.Compare(className.ToString(), "EXCEL7", true, System.Globalization.CultureInfo.InvariantCulture) == 0
+            classNameLength = WinAPI.GetClassName(hWnd, className, className.Capacity);
+            return (classNameLength != 0 && (string.Compare(className.ToString(), "EXCEL7", true, System.Globalization.CultureInfo.InvariantCulture) == 0
                || WinAPI.GetWindowClassName(hWnd).IndexOf("tooltips_class32") != -1
                || WinAPI.GetWindowClassName(WinAPI.GetParent(hWnd)).IndexOf("tooltips_class32") != -1));
         }
@@ -102,9 +102,9 @@ namespace AddinExpress.AddIns.xlQuickTools
 
                 if (msg.message == ((uint)WinAPI.WindowMessages.WM_KEYDOWN))
                 {
-                    var arr = BitConverter.GetBytes(WinAPI.GetKeyState(WinAPI.VirtualKeyStates.VK_SHIFT));
+                    var shiftKeyState = BitConverter.GetBytes(WinAPI.GetKeyState(WinAPI.VirtualKeyStates.VK_SHIFT));
 
-                    if (((arr[1] > 0) & (!mouseButtonPressed)))
+                    if (((shiftKeyState[1] > 0) & (!mouseButtonPressed)))
                     {
                         IntPtr Screen_Window = WinAPI.WindowFromPoint(msg.pt);
                         bool isExcelWindow;
@@ -118,17 +118,17 @@ namespace AddinExpress.AddIns.xlQuickTools
 
                 if (msg.message == ((uint)WinAPI.WindowMessages.WM_KEYUP))
                 {
-                    var arr = BitConverter.GetBytes(WinAPI.GetKeyState(WinAPI.VirtualKeyStates.VK_SHIFT));
+                    var shiftKeyState = BitConverter.GetBytes(WinAPI.GetKeyState(WinAPI.VirtualKeyStates.VK_SHIFT));
 
-                    if (arr[1] > 0)
+                    if (shiftKeyState[1] > 0)
                         HintVisible = false;
                 }
 
                 if (msg.message == ((uint)WinAPI.WindowMessages.WM_MOUSEMOVE))
                 {
-                    var arr = BitConverter.GetBytes(WinAPI.GetKeyState(WinAPI.VirtualKeyStates.VK_SHIFT));
+                    var shiftKeyState = BitConverter.GetBytes(WinAPI.GetKeyState(WinAPI.VirtualKeyStates.VK_SHIFT));
 
-                    if (arr[1] > 0 & (!mouseButtonPressed))
+                    if (shiftKeyState[1] > 0 & (!mouseButtonPressed))
                     {
                         IntPtr Screen_Window = WinAPI.WindowFromPoint(msg.pt);
                         bool isExcelWindow;

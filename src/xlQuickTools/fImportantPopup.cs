@@ -101,8 +101,8 @@ namespace AddinExpress.AddIns.xlQuickTools
             // and a 116×50 form give (902, 515), using integer division. The first paint
             // overwrites this position.
             System.Drawing.Rectangle rect = System.Windows.Forms.Screen.PrimaryScreen.Bounds;
-            int xPos = System.Convert.ToInt32(rect.Width / 2 - this.Size.Width / 2);
-            int yPos = System.Convert.ToInt32(rect.Height / 2 - this.Size.Height / 2);
+            int xPos = rect.Width / 2 - this.Size.Width / 2;
+            int yPos = rect.Height / 2 - this.Size.Height / 2;
             this.Location = new Point(xPos, yPos);
             this.SuspendLayout();
             this.Cursor = System.Windows.Forms.Cursors.Hand;
