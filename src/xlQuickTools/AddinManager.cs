@@ -1361,9 +1361,9 @@ namespace AddinExpress.AddIns.xlQuickTools {
               ribbonCreatedBox6 = true;
               break;
             case "TabIxnenexTools_GroupUtilities_Box2_BoxComments":
-              for (int i = 0; i < ((global::System.Collections.IList)(box.Controls)).Count; i++) {
+              for (int i = 0; i < box.Controls.Count; i++) {
                 if (box.Controls[i] is ADXRibbonSplitButton && (box.Controls[i] as ADXRibbonSplitButton).Id == "TabIxnenexTools_GroupUtilities_ButtonCommentsManager") {
-                  for (int j = 0; j < ((global::System.Collections.IList)((box.Controls[i] as ADXRibbonSplitButton).Controls)).Count; j++) {
+                  for (int j = 0; j < (box.Controls[i] as ADXRibbonSplitButton).Controls.Count; j++) {
                     if ((box.Controls[i] as ADXRibbonSplitButton).Controls[j] is ADXRibbonMenu && ((box.Controls[i] as ADXRibbonSplitButton).Controls[j] as ADXRibbonMenu).Id == "TabIxnenexTools_GroupUtilities_MenuComments") {
                       rbAddComment = new ADXRibbonButton(Module.GetContainer());
                       ((box.Controls[i] as ADXRibbonSplitButton).Controls[j] as ADXRibbonMenu).Controls.Add(rbAddComment);

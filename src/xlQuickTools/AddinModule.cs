@@ -77,7 +77,7 @@ namespace AddinExpress.AddIns.xlQuickTools
         {
             this.adxRibbonTab.Caption = Localization.ui.RibbonTab;
 
-            ((AddinExpress.MSO.ADXCommandBarControl)(this.adxCommandBarPopup1)).Caption = Localization.ui.CommandBarName;
+            this.adxCommandBarPopup1.Caption = Localization.ui.CommandBarName;
         }
         private void InitializeComponent()
         {
@@ -94,18 +94,18 @@ namespace AddinExpress.AddIns.xlQuickTools
             this.adxRibbonTab.Ribbons = AddinExpress.MSO.ADXRibbons.msrExcelWorkbook;
             this.adxRibbonTab.Shared = true;
 
-            ((AddinExpress.MSO.ADXCommandBar)(this.adxMainMenu)).CommandBarName = "Worksheet Menu Bar";
-            ((AddinExpress.MSO.ADXCommandBar)(this.adxMainMenu)).CommandBarTag = "ccb86607-78f9-46cd-a02d-99aa87a4ea59";
-            ((AddinExpress.MSO.ADXBaseControlCollection)(((AddinExpress.MSO.ADXCommandBar)(this.adxMainMenu)).Controls)).Add((AddinExpress.MSO.ADXCommandBarControl)(this.adxCommandBarPopup1));
+            this.adxMainMenu.CommandBarName = "Worksheet Menu Bar";
+            this.adxMainMenu.CommandBarTag = "ccb86607-78f9-46cd-a02d-99aa87a4ea59";
+            this.adxMainMenu.Controls.Add(this.adxCommandBarPopup1);
             this.adxMainMenu.SupportedApp = AddinExpress.MSO.ADXOfficeHostApp.ohaExcel;
-            ((AddinExpress.MSO.ADXCommandBar)(this.adxMainMenu)).SupportedApps = AddinExpress.MSO.ADXOfficeHostApp.ohaExcel;
-            ((AddinExpress.MSO.ADXCommandBar)(this.adxMainMenu)).Temporary = true;
-            ((AddinExpress.MSO.ADXCommandBar)(this.adxMainMenu)).UpdateCounter = 25;
+            this.adxMainMenu.SupportedApps = AddinExpress.MSO.ADXOfficeHostApp.ohaExcel;
+            this.adxMainMenu.Temporary = true;
+            this.adxMainMenu.UpdateCounter = 25;
 
-            ((AddinExpress.MSO.ADXCommandBarControl)(this.adxCommandBarPopup1)).Caption = "IxneNex.com Quick Tools";
-            ((AddinExpress.MSO.ADXCommandBarControl)(this.adxCommandBarPopup1)).ControlTag = "8e4aab1e-325d-4171-be07-3a679c23b591";
-            ((AddinExpress.MSO.ADXCommandBarControl)(this.adxCommandBarPopup1)).Temporary = true;
-            ((AddinExpress.MSO.ADXCommandBarControl)(this.adxCommandBarPopup1)).UpdateCounter = 6;
+            this.adxCommandBarPopup1.Caption = "IxneNex.com Quick Tools";
+            this.adxCommandBarPopup1.ControlTag = "8e4aab1e-325d-4171-be07-3a679c23b591";
+            this.adxCommandBarPopup1.Temporary = true;
+            this.adxCommandBarPopup1.UpdateCounter = 6;
 
             this.AddinName = "Ixnenex Quick Tools for Microsoft Excel";
             this.Description = "Quick Tools for Microsoft Excel";

@@ -442,8 +442,7 @@ namespace AddinExpress.AddIns.xlQuickTools
             get
             {
                 string helpFile = "help.chm";
-                string helpFilePath = Path.Combine(Consts.ProductDirectory, Path.GetFileName(helpFile));
-                return helpFilePath;
+                return Path.Combine(Consts.ProductDirectory, Path.GetFileName(helpFile));
             }
         }
 
@@ -520,7 +519,6 @@ namespace AddinExpress.AddIns.xlQuickTools
             string prod_name = string.Empty;
             // prod_name starts empty, so the fixed product title is the one used.
             prod_name = prod_name.Length > 0 ? prod_name : "Example Soft Quick Tools for Microsoft Excel";
-            string mailURI = string.Empty;
             System.Reflection.Assembly curAssembly = System.Reflection.Assembly.GetExecutingAssembly();
             string verString = curAssembly.GetName().Version.ToString();
             bool full = ActivatedVersion;
@@ -548,8 +546,7 @@ namespace AddinExpress.AddIns.xlQuickTools
                 Environment.OSVersion.VersionString +
                 ", " + "User locale - " + new CultureInfo(WinAPI.GetUserDefaultLCID()).EnglishName);
 
-            mailURI = string.Format(mail_link_temp, supmail, subject, body);
-            return mailURI;
+            return string.Format(mail_link_temp, supmail, subject, body);
         }
         /// <summary>
         /// Shows the about form modally with the assembly version and the help path, then disposes
@@ -626,7 +623,7 @@ namespace AddinExpress.AddIns.xlQuickTools
 
             Templates.trialForm trial_form = new
                 AddinExpress.AddIns.Templates.trialForm(regInfo);
-            ((BarItem)trial_form.ButtonSupport).Visibility = BarItemVisibility.Never;
+            trial_form.ButtonSupport.Visibility = BarItemVisibility.Never;
             DialogResult res = trial_form.ShowDialog();
 
             if (trial_form != null)

@@ -45,9 +45,8 @@ namespace AddinExpress.AddIns.Common.Windows
 
         public static System.Drawing.Rectangle GetRect(RECT fRect)
         {
-            System.Drawing.Rectangle lRect = new System.Drawing.Rectangle(fRect.Left, fRect.Top,
+            return new System.Drawing.Rectangle(fRect.Left, fRect.Top,
                 fRect.Right - fRect.Left, fRect.Bottom - fRect.Top);
-            return lRect;
         }
 
         [StructLayout(LayoutKind.Sequential, Pack=4, CharSet=CharSet.Auto)]
