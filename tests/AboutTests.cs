@@ -1,5 +1,5 @@
 /*
- * Job 14: the About group. Activate opens the activation wizard (a real ribbon click: it comes before
+ * The About group. Activate opens the activation wizard (a real ribbon click: it comes before
  * the licence check) and the refusing licence component rejects the key. About and Support run behind
  * the check (with the refusing licence a real click on them ends at the trial form): the about form
  * shows the version, the support link names the product, Excel and the system.

@@ -1,5 +1,5 @@
 /*
- * Job 11: turn the references of the selection's formulas absolute (rbAllToAbsolute) or relative
+ * Turn the references of the selection's formulas absolute (rbAllToAbsolute) or relative
  * (rbAllToRelative) (AbsoluteToRelativeModule).
  */
 using System;

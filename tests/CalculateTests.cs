@@ -1,5 +1,5 @@
 /*
- * Job 8: calculate on the selection (RangeOperationsModule) and the recent-operations menu.
+ * Calculate on the selection (RangeOperationsModule) and the recent-operations menu.
  */
 using Xunit;
 

@@ -1,5 +1,5 @@
 /*
- * Job 2: the Column Assistant task pane (ColumnAssistantModule -> Column.ColumnAssistantPane hosting
+ * The Column Assistant task pane (ColumnAssistantModule -> Column.ColumnAssistantPane hosting
  * ColumnAssistantForm) moves and auto-fits the columns of the selection's data range.
  */
 using System;

@@ -1,5 +1,5 @@
 /*
- * Job 9: copy the selection's address to the clipboard (rbCopy with its two check boxes, and the split
+ * Copy the selection's address to the clipboard (rbCopy with its two check boxes, and the split
  * button's menu variants), the check boxes' states kept in the registry.
  */
 using System.ComponentModel;

@@ -1,5 +1,5 @@
 /*
- * Jobs 5-7: delete blank rows, blank columns and empty sheets (DeleteBlankModule).
+ * Delete blank rows, blank columns and empty sheets (DeleteBlankModule).
  */
 using System.Linq;
 using Xunit;

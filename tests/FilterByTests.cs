@@ -1,5 +1,5 @@
 /*
- * Jobs 3 and 4: filter the data by the selected values (rbAdd) and clear that filter (rbClearAll).
+ * Filter the data by the selected values (rbAdd) and clear that filter (rbClearAll).
  */
 using System;
 using System.Linq;

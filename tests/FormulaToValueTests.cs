@@ -1,5 +1,5 @@
 /*
- * Job 10: convert the formulas of the selection to their values (FormulaToValueModule).
+ * Convert the formulas of the selection to their values (FormulaToValueModule).
  */
 using System.Windows.Forms;
 using Xunit;

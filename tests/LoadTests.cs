@@ -1,5 +1,5 @@
 /*
- * Job 1: the add-in loads in the Excel stand-in, builds its ribbon tab and reaches its modules.
+ * The add-in loads in the Excel stand-in, builds its ribbon tab and reaches its modules.
  */
 using System.Linq;
 using AddinExpress.MSO;

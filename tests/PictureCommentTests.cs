@@ -1,5 +1,5 @@
 /*
- * Job 13: insert a picture as the comment of the selected cell (PictureCommentsModule).
+ * Insert a picture as the comment of the selected cell (PictureCommentsModule).
  */
 using System;
 using System.Drawing;

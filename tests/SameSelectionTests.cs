@@ -1,5 +1,5 @@
 /*
- * Job 12: use the same selection on every sheet (TheSameSelectionModule, a toggle button).
+ * Use the same selection on every sheet (TheSameSelectionModule, a toggle button).
  */
 using ClosedXML.Excel;
 using Xunit;
